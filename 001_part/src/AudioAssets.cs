@@ -474,7 +474,7 @@ public class AudioAssets
 		this.LoadCharacterAudio(PlayerProgress.GetInstance().currentSelectedMainCharacter);
 		if (PlayerProgress.GetInstance().currentSelectedArenaCharacters != null)
 		{
-			string[] currentSelectedArenaCharacters = PlayerProgress.GetInstance().currentSelectedArenaCharacters;
+			string[] currentSelectedArenaCharacters = PlayerProgress.GetInstance().currentSelectedArenaCharacters.ToArray();
 			for (int i = 0; i < currentSelectedArenaCharacters.Length; i++)
 			{
 				string character = currentSelectedArenaCharacters[i];

@@ -43,8 +43,8 @@ public class GameConfig {
     public static readonly string BOSS_TAG = "BOSS_";
 
     public static readonly string ATTACK_GEISHA_SHADOW = "ATTACK_GEISHA_SHADOW";
-    public static readonly string ATTACK_GEISHA_ATTACK = "ATTACK_GEISHA_ATTACK";
-    public static readonly string ATTACK_GEISHA_DECOY = "ATTACK_GEISHA_DECOY";
+    public const string ATTACK_GEISHA_ATTACK = "ATTACK_GEISHA_ATTACK";
+    public const string ATTACK_GEISHA_DECOY = "ATTACK_GEISHA_DECOY";
     public static readonly string ATTACK_GEISHA_TAG = "ATTACK_GEISHA_";
 
     public static readonly string REWARD_GEISHA_HEAL = "REWARD_GEISHA_HEAL";

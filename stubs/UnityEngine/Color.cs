@@ -1,0 +1,18 @@
+// Part of the plain stand-in for the Unity engine: RGBA colours.
+namespace UnityEngine
+{
+	public struct Color
+	{
+		public float r, g, b, a;
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+		public static Color black => new Color(0, 0, 0);
+		public static Color white => new Color(1, 1, 1);
+		public static Color red => new Color(1, 0, 0);
+		public static Color green => new Color(0, 1, 0);
+		public static Color blue => new Color(0, 0, 1);
+		public static Color cyan => new Color(0, 1, 1);
+		public static Color yellow => new Color(1, 0.92f, 0.016f);
+		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
+	}
+}

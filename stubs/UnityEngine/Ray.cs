@@ -1,0 +1,12 @@
+// Part of the plain stand-in for the Unity engine: rays, and the plane type the game declares.
+namespace UnityEngine
+{
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Vector3 GetPoint(float distance) => origin + direction * distance;
+	}
+
+	public struct Plane { }
+}
