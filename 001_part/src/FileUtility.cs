@@ -61,7 +61,6 @@ public class FileUtility
 			byte[] data = new byte[aes.IV.Length + cipher.Length];
 			aes.IV.CopyTo(data, 0);
 			cipher.CopyTo(data, aes.IV.Length);
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllBytes(SavePath(type), data);
 		}
 	}

@@ -41,8 +41,8 @@ public class iTween : MonoBehaviour
 
 	public static void StopByName(GameObject target, string name)
 	{
-		foreach (iTween tween in target.transform.GetComponentsInChildren<iTween>(true))
-			if (tween.gameObject == target && tween.tweenName == name)
+		foreach (iTween tween in target.GetComponents<iTween>())
+			if (tween.tweenName == name)
 				tween.Stop();
 	}
 
@@ -50,8 +50,8 @@ public class iTween : MonoBehaviour
 	static void Launch(GameObject target, Kind kind, Hashtable args)
 	{
 		if (kind == Kind.MoveTo || kind == Kind.ScaleTo)
-			foreach (iTween old in target.transform.GetComponentsInChildren<iTween>(true))
-				if (old.gameObject == target && old.kind == kind)
+			foreach (iTween old in target.GetComponents<iTween>())
+				if (old.kind == kind)
 					old.Stop();
 		iTween tween = target.AddComponent<iTween>();
 		tween.kind = kind;
