@@ -14,7 +14,7 @@ public class BasicBossAttributes : CharacterAttributes
 	public float takeDamageCooldown;
 
 	/// <summary>
-	/// Multiplier on the damage the boss takes, from the configured armour stat.
+	/// Multiplier on the damage the boss takes: 1 takes hits in full, 0.5 halves them.
 	/// </summary>
 	public float armour;
 	public float specialDamage;
@@ -22,7 +22,7 @@ public class BasicBossAttributes : CharacterAttributes
 
 	public BasicBossAttributes(GameConfig.Boss config, string configKey) : base(config, configKey)
 	{
-		armour = CalcArmour(config.armour);
+		armour = config.armour;
 		specialDamage = config.specialDamage;
 		introWalkDelay = config.introWalkDelay;
 	}

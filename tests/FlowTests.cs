@@ -1,0 +1,223 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class FlowTests
+{
+	const string Harbour = "CAMPAIGN_LEVEL_HARBOUR", Cemetery = "CAMPAIGN_LEVEL_CEMETERY";
+	static readonly string Load = GameConfig.LOAD_SCREEN, Menu = GameConfig.MAIN_MENU_SCREEN;
+
+	/// <summary>A fresh game with the load screen's scene; uploads go to the folder returned.</summary>
+	static string Fresh()
+	{
+		string upload = Path.Combine(Scene.Fresh(), "upload");
+		Directory.CreateDirectory(upload);
+		Environment.SetEnvironmentVariable("UPLOAD_URL", new Uri(upload).AbsoluteUri);
+		Host.RegisterScene(Load, delegate
+		{
+			foreach (string name in new[] { "LoadingText", "Image", "Shuriken", "MessageText" })
+				Scene.Make(name).AddComponent<MeshRenderer>();
+			GameObject.Find("MessageText").AddComponent<TextMesh>();
+			Scene.Make("LoadScreen").AddComponent<LoadScreenControl>();
+		});
+		return upload;
+	}
+
+	static PlayerProgress Playing(string level, int number, int difficulty = 0, bool success = true)
+	{
+		PlayerProgress progress = PlayerProgress.GetInstance();
+		progress.currentLevelName = level;
+		progress.currentLevelNumber = number;
+		progress.currentLevelDifficulty = difficulty;
+		if (number >= 0) progress.playHistory.Push(Stat(level, success));
+		return progress;
+	}
+
+	static LevelStat Stat(string name, bool success = true)
+	{
+		return new LevelStat { name = name, success = success, subLevelStats = Enumerable.Range(0, 3).Select(i => new LevelStat.SubLevelStat()).ToArray() };
+	}
+
+	static void Swipe(float fromX, float toX)
+	{
+		Host.SetTouches(new Touch(new Vector2(fromX, 300), TouchPhase.Began));
+		Host.Step();
+		Host.SetTouches(new Touch(new Vector2(toX, 300), TouchPhase.Ended));
+		Host.RunFor(0.6f);
+	}
+
+	/// <summary>Loads the load screen and lets frames take real time until its upload is over.</summary>
+	static void LoadScreenUpload()
+	{
+		Application.LoadLevel(Load);
+		Host.Run(2);
+		for (int i = 0; i < 500 && !FTPTest.done; i++)
+		{
+			Thread.Sleep(10);
+			Host.Step(0.001f);
+		}
+		Assert.True(FTPTest.done);
+	}
+
+	[Fact]
+	public void ContinueResetsAndOpensComicOnFirstRunElseGoesThroughLoadScreenToMenu()
+	{
+		foreach (bool first in new[] { true, false })
+		{
+			Fresh();
+			PlayerProgress.GetInstance().neverRunBefore = first;
+			PlayerProgress.GetInstance().koku = 1;
+			Scene.MainCamera();
+			GameObject button = Scene.Button("ContinueButton");
+			Scene.Make("DeviceConfirmation").AddComponent<DeviceConfirmation>();
+			Host.Step();
+			Scene.Tap(button);
+			Host.RunFor(15);
+			Assert.Equal(first ? new[] { GameConfig.COMIC_SCREEN } : new[] { Load, Menu }, Host.loadedScenes);
+			Assert.Equal(first, PlayerProgress.GetInstance().koku != 1);
+			Assert.Empty(Host.exceptions);
+		}
+	}
+
+	[Fact]
+	public void ComicTurnsPagesBySwipeAndTapAndLeavesAfterLastPage()
+	{
+		foreach (bool first in new[] { true, false })
+		{
+			Fresh();
+			PlayerProgress.GetInstance().neverRunBefore = first;
+			GameObject comic = Scene.Make("Comic");
+			MeshRenderer[] pages = new MeshRenderer[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject page = Scene.Make("Page" + i, comic.transform);
+				page.AddComponent<Animation>();
+				pages[i] = Scene.Make("Mesh", page.transform).AddComponent<MeshRenderer>();
+			}
+			comic.AddComponent<ComicControl>();
+			Host.RunFor(3);
+			Swipe(600, 300);
+			Assert.Equal("comic_0_1", pages[1].sharedMaterial.name);
+			Swipe(300, 600);
+			Assert.Equal("comic_0_0", pages[0].sharedMaterial.name);
+			for (int tap = 0; tap < 3; tap++) Swipe(480, 480);
+			Assert.Equal("comic_0_3", pages[1].sharedMaterial.name);
+			Assert.Empty(Host.loadedScenes);
+			Swipe(480, 480);
+			Host.RunFor(15);
+			Assert.Equal(first ? new[] { Load, GameConfig.TUTORIAL_GAMEPLAY_SCREEN } : new[] { Menu }, Host.loadedScenes);
+			Assert.Empty(Host.exceptions);
+		}
+	}
+
+	static string LoadScreenAfter(string level, int number, int difficulty = 0, bool success = true)
+	{
+		Fresh();
+		Playing(level, number, difficulty, success);
+		Application.LoadLevel(Load);
+		Host.RunFor(15);
+		Assert.Single(PlayerProgress.GetInstance().playHistory);
+		Assert.Empty(Host.exceptions);
+		return Host.loadedScenes.Last();
+	}
+
+	[Fact]
+	public void LoadScreenPicksNextSubLevelSkipsEasyLevelsAndEndsAtMenu()
+	{
+		Assert.Equal(Harbour + "_0", LoadScreenAfter(Harbour, -1));
+		LevelStat stat = PlayerProgress.GetInstance().playHistory.Peek();
+		Assert.True(stat.success && stat.name == Harbour && stat.subLevelStats[0].played);
+		Assert.Equal(Cemetery + "_2", LoadScreenAfter(Cemetery, 0));
+		Assert.Equal(Cemetery + "_1", LoadScreenAfter(Cemetery, 0, 2));
+		Assert.Equal(Menu, LoadScreenAfter(Harbour, 2));
+		Assert.Equal(Menu, LoadScreenAfter(Harbour, 0, 0, false));
+	}
+
+	[Fact]
+	public void UploadSendsOnlyNewHistoryAndAFailureStillLetsTheLoadScreenGoOn()
+	{
+		string upload = Fresh();
+		PlayerProgress progress = PlayerProgress.GetInstance();
+		progress.playHistory.Push(Stat("SENT_BEFORE"));
+		progress.playHistory.Push(Stat("NEW_RUN"));
+		progress.lastPlayHistoryUploadLength = 1;
+		LoadScreenUpload();
+		Host.RunFor(4);
+		Assert.Equal(new[] { Load, Menu }, Host.loadedScenes);
+		string json = File.ReadAllText(Directory.GetFiles(upload).Single());
+		Assert.Contains("NEW_RUN", json);
+		Assert.DoesNotContain("SENT_BEFORE", json);
+		Assert.Equal(2, progress.lastPlayHistoryUploadLength);
+
+		progress.playHistory.Push(Stat("UNSENT"));
+		Environment.SetEnvironmentVariable("UPLOAD_URL", new Uri(Path.Combine(upload, "missing")).AbsoluteUri);
+		LoadScreenUpload();
+		Host.RunFor(4);
+		Assert.Equal(new[] { Load, Menu, Load, Menu }, Host.loadedScenes);
+		Assert.Empty(Host.exceptions);
+		Assert.Equal(2, progress.lastPlayHistoryUploadLength);
+	}
+
+	[Fact]
+	public void PauseThenQuitMarksTheRunQuitAndReturnsToTheMenu()
+	{
+		Fresh();
+		PlayerProgress progress = Playing(Harbour, 0);
+		GameObject menu = Scene.Make("PauseMenu");
+		foreach (string name in new[] { "NoButton", "YesButton" })
+		{
+			GameObject button = Scene.Make(name, menu.transform);
+			button.AddComponent<TextMesh>();
+			button.AddComponent<BoxCollider>();
+		}
+		Scene.Make("ConfirmText", menu.transform).AddComponent<MeshRenderer>();
+		Scene.Make("PauseText", menu.transform).AddComponent<MeshRenderer>();
+		PauseControl pause = menu.AddComponent<PauseControl>();
+		Host.Step();
+		Assert.False(menu.active);
+		pause.ShowPauseMenu();
+		Assert.Equal(0f, Time.timeScale);
+		pause.PauseMenuNo();
+		Assert.Equal("YES", GameObject.Find("YesButton").GetComponent<TextMesh>().text);
+		pause.PauseMenuYes();
+		Host.RunFor(15);
+		Assert.True(progress.playHistory.Peek().playerQuit);
+		Assert.Equal(new[] { Load, Menu }, Host.loadedScenes);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void WonLevelCreditsRewardOnceAndUnlocksNextLevelAndArenaAndTheExitGoesToTheNextSubLevel()
+	{
+		Fresh();
+		GameConfig.CampaignLevel level = GameConfig.GetInstance().campaignLevels[Harbour];
+		PlayerProgress progress = Playing(Harbour, 2, 1);
+		int koku = progress.koku, gold = progress.gold;
+		Assert.False(progress.GetCampaigns("CAMPAIGN_LEVEL_FOREST").unlocked || progress.GetArenas("ARENA_LEVEL_HARBOUR").unlocked);
+		for (int run = 0; run < 2; run++)
+		{
+			LevelStat stat = Stat(Harbour);
+			stat.kokuCollected = 10;
+			stat.goldCollected = 1;
+			progress.playHistory.Push(stat);
+			LevelTrigger.TriggerGameplayOver(true, true, false);
+		}
+		Assert.Equal(koku + 20 + level.rewardNormalKoku, progress.koku);
+		Assert.Equal(gold + 2 + level.rewardNormalGold, progress.gold);
+		Assert.True(progress.GetCampaigns(Harbour).completed[1]);
+		Assert.True(progress.GetCampaigns("CAMPAIGN_LEVEL_FOREST").unlocked && progress.GetArenas("ARENA_LEVEL_HARBOUR").unlocked);
+
+		Fresh();
+		Playing(Harbour, 0);
+		GameObject exit = Scene.Make("Exit");
+		exit.AddComponent<BoxCollider>().isTrigger = true;
+		exit.AddComponent<LevelTrigger>();
+		Scene.Make("Ninja", null, "Player").AddComponent<BoxCollider>();
+		Host.RunFor(15);
+		Assert.Equal(new[] { Load, Harbour + "_1" }, Host.loadedScenes);
+		Assert.Empty(Host.exceptions);
+	}
+}

@@ -1,0 +1,417 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+	const string T = "LevelReadyUpButton", TEA = "STORE_OBJECT_TEA_1", GEISHA = "STORE_OBJECT_ATTACK_GEISHA_ATTACK";
+	GameObject planes, sound;
+	MenuSystemRayCast ray;
+	Store store;
+	static PlayerProgress P => PlayerProgress.GetInstance();
+
+	[Fact]
+	public void StoreSellsForGoldAndKokuThroughTapsAndSaves()
+	{
+		Menu();
+		Host.Step();
+		Scene.Tap(GameObject.Find("Store"));
+		Host.RunFor(1.1f);
+		foreach (string item in new[] { "STORE_OBJECT_RAMEN_1", TEA })
+		{
+			Scene.Tap(GameObject.Find(item));
+			Host.RunFor(1.1f);
+			Scene.Tap(GameObject.Find("ConfirmStorePlane/AcceptBuyItem"));
+			Host.RunFor(0.6f);
+		}
+		PlayerProgress saved = Reload();
+		Assert.Equal(5 - 3, saved.gold);
+		Assert.Equal(500 - 100, saved.koku);
+		Assert.Equal(1, saved.inventory["STORE_OBJECT_RAMEN_1"].purchases);
+		Assert.Equal(3, saved.inventory[TEA].count);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void StoreTakesNothingWhenFundsAreShortAndOffersTheMoneyTab()
+	{
+		Menu();
+		Host.Step();
+		store.CheckStoreButtonsTouched("STORE_OBJECT_RAMEN_0");
+		store.CheckStoreButtonsTouched("AcceptBuyItem");
+		Host.RunFor(1.1f);
+		Assert.Equal(500, P.koku);
+		Assert.Equal(0, P.inventory["STORE_OBJECT_RAMEN_0"].count);
+		Assert.Equal("INSUFFICIENT FUNDS!", GameObject.Find("ConfirmStorePlane/TitlePlaneText").GetComponent<TextMesh>().text);
+		store.CheckStoreButtonsTouched("AcceptBuyItem");
+		Assert.Equal(Store.StoreCategories.PurchaseItem, store.currentCategorySelected);
+		Assert.False(ray.isSubPlaneSelected);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void CurrencyPurchaseGivesGoldOnlyWhenBillingAnswersPaid()
+	{
+		Menu();
+		Host.Step();
+		store.CheckStoreButtonsTouched("STORE_OBJECT_CURRENCY_GOLD_0");
+		Host.RunFor(1.1f);
+		Assert.Equal(5, P.gold);
+		Assert.False(store.purchasing);
+		Assert.Null(GameObject.Find("IdleShuriken"));
+		Host.RunFor(1.6f);
+		Assert.False(ray.isSubPlaneSelected);
+		GoogleIAB.answersPaid = true;
+		try
+		{
+			store.CheckStoreButtonsTouched("STORE_OBJECT_CURRENCY_GOLD_0");
+			Host.RunFor(1.1f);
+		}
+		finally { GoogleIAB.answersPaid = false; }
+		Assert.False(store.purchasing);
+		PlayerProgress saved = Reload();
+		Assert.Equal(5 + 10, saved.gold);
+		Assert.Equal(10, saved.goldLifetime);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void HideoutHiresANinjaAndUpgradesItsStat()
+	{
+		Menu();
+		NinjaHideOut h = Hideout();
+		Host.Step();
+		ray.CheckLocationButtonTouched("NinjaHideOut");
+		Host.RunFor(0.5f);
+		foreach (string b in new[] { "Character2Button", "UnlockCharacter", "AcceptUnlockItem" })
+			h.CheckNinjaHideoutButtonsTouched(b);
+		Assert.Equal(5 - 1, P.gold);
+		Assert.Equal(GameConfig.MAIN_CHARACTER_MAE, P.currentSelectedMainCharacter);
+		for (int i = 0; i < 2; i++)
+		{
+			h.CheckNinjaHideoutButtonsTouched("DamageAddButton");
+			Host.RunFor(0.5f);
+		}
+		h.CheckNinjaHideoutButtonsTouched("UpgradeButton");
+		h.CheckNinjaHideoutButtonsTouched("AcceptBuyItem");
+		PlayerProgress saved = Reload();
+		PlayerProgress.CharacterStatLevels mae = saved.GetCharacterStatLevel(GameConfig.MAIN_CHARACTER_MAE);
+		Assert.True(mae.unlocked);
+		Assert.Equal(2, mae.statLevel[GameConfig.CHARACTER_STAT_DAMAGE]);
+		Assert.Equal(4 - 1 - 2, saved.gold);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void GeishaHouseUnlocksWithGoldThenSellsForKoku()
+	{
+		Menu();
+		GeishaHouse g = Geisha();
+		Host.Step();
+		g.CheckGeishaButtonsTouched("BuyAttackGeisha");
+		g.CheckGeishaButtonsTouched("AcceptBuyGeisha");
+		Assert.Equal(0, P.gold);
+		Assert.Equal(500, P.koku);
+		Assert.False(g.unlockAttackOverlay.collider.enabled);
+		g.CheckGeishaButtonsTouched("BuyAttackGeisha");
+		g.CheckGeishaButtonsTouched("AcceptBuyGeisha");
+		PlayerProgress saved = Reload();
+		Assert.True(saved.inventory[GEISHA].unlocked);
+		Assert.Equal(2, saved.inventory[GEISHA].count);
+		Assert.Equal(500 - 300, saved.koku);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void ReadyUpLoadsADraggedItemAndUnlocksASlot()
+	{
+		Menu();
+		ReadyUp r = ReadyUpScreen();
+		OpenReadyUp(r, "CAMPAIGN_LEVEL_HARBOUR", 0);
+		Drag(r.itemMeshes[0], r.slotMeshList[0]);
+		Scene.Tap(r.slotMeshList[1]);
+		Scene.Tap(GameObject.Find("ConfirmStashPlane/AcceptBuyItem"));
+		PlayerProgress saved = Reload();
+		Assert.Equal(TEA, saved.itemSlots["INVENTORY_SLOT_0"].itemName);
+		Assert.False(saved.itemSlots["INVENTORY_SLOT_0"].isAvailable);
+		Assert.Equal(1, saved.inventory[TEA].count);
+		Assert.True(saved.itemSlots["INVENTORY_SLOT_2"].unlocked);
+		Assert.Equal(0, saved.koku);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void MissionStartsOnlyWithEnoughShadowPower()
+	{
+		Menu();
+		ReadyUp r = ReadyUpScreen();
+		OpenReadyUp(r, "CAMPAIGN_LEVEL_HARBOUR", 1);
+		Drag(r.characterPlates[0], r.characterSlots[0]);
+		P.shadowPower = 1;
+		P.shadowPowerTimer = PlayerInformation.getCurrentTimeInSeconds();
+		P.firstTimeShadowPowerRunOut = false;
+		GameObject start = GameObject.Find("StartCampaignMissionButton");
+		Scene.Tap(start);
+		Assert.False(P.GamePlayRun);
+		Assert.Equal(1, P.shadowPower);
+		Assert.StartsWith("INSUFFICIENT SHADOW", GameObject.Find("ConfirmShadowPowerCampaignPlane/ContentPlaneText").GetComponent<TextMesh>().text);
+		Scene.Tap(GameObject.Find("AcceptBuyShadowPower"));
+		Assert.Equal(GameConfig.SHADOW_POWER_NUMBER, P.shadowPower);
+		Assert.Equal(4, P.gold);
+		Scene.Tap(start);
+		Assert.Equal(GameConfig.SHADOW_POWER_NUMBER - 2, P.shadowPower);
+		Assert.True(P.GamePlayRun);
+		Assert.Equal("CAMPAIGN_LEVEL_HARBOUR", P.currentLevelName);
+		Assert.Equal(GameConfig.MAIN_CHARACTER_RYU, P.currentSelectedMainCharacter);
+		Host.RunFor(3.5f);
+		Assert.Contains(GameConfig.LOAD_SCREEN, Host.loadedScenes);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void ShadowPowerRefillsOnePointPerPeriodUpToFull()
+	{
+		Menu();
+		Host.Step();
+		PlayerInformation info = Object.FindObjectOfType(typeof(PlayerInformation)) as PlayerInformation;
+		int now = PlayerInformation.getCurrentTimeInSeconds();
+		info.UseShadowPower(2);
+		Assert.Equal(3, P.shadowPower);
+		Assert.InRange(P.shadowPowerTimer, now, now + 2);
+		P.shadowPower = 2;
+		P.shadowPowerTimer = now - 3 * info.refillSeconds - 10;
+		Host.Step();
+		Assert.Equal(5, P.shadowPower);
+		Assert.Equal(now - 10, P.shadowPowerTimer);
+		Assert.Equal("5", GameObject.Find("ShadowPowerLabel").GetComponent<TextMesh>().text);
+		P.shadowPowerTimer = now - 100 * info.refillSeconds;
+		Host.Step();
+		Assert.Equal(GameConfig.SHADOW_POWER_NUMBER, Reload().shadowPower);
+		Assert.Empty(Host.exceptions);
+	}
+
+	static PlayerProgress Reload()
+	{
+		typeof(PlayerProgress).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		return PlayerProgress.GetInstance();
+	}
+
+	static void Set(object o, string field, object value) => o.GetType().GetField(field).SetValue(o, value);
+
+	static TextMesh Label(string name, Transform parent)
+	{
+		GameObject g = Scene.Make(name, parent);
+		g.AddComponent<MeshRenderer>();
+		return g.AddComponent<TextMesh>();
+	}
+
+	static GameObject Shown(string name, Transform parent)
+	{
+		GameObject g = Scene.Make(name, parent);
+		g.AddComponent<MeshRenderer>();
+		return g;
+	}
+
+	static GameObject Btn(string name, Transform parent, string tag, float x, float y, float z = 10)
+	{
+		GameObject b = Scene.Button(name, x, tag, parent);
+		b.transform.position = new Vector3(x, y, z);
+		b.AddComponent<MeshRenderer>();
+		return b;
+	}
+
+	static GameObject Effect(string name)
+	{
+		GameObject e = Scene.Make(name);
+		e.AddComponent<iTweenManager>();
+		Scene.Make("Pop", e.transform).AddComponent<TweenAnimation>();
+		return e;
+	}
+
+	static void Scroll(GameObject g)
+	{
+		ScrollSystem s = g.AddComponent<ScrollSystem>();
+		s.obj = new Transform[0];
+		s.swipeCtrl = g.AddComponent<SwipeControl>();
+	}
+
+	GameObject Plane(string name, string tag, float y, float x, params string[] buttons)
+	{
+		GameObject p = Scene.Make(name, planes.transform);
+		Label("TitlePlaneText", p.transform);
+		Label("ContentPlaneText", p.transform);
+		foreach (string b in buttons)
+		{
+			Btn(b, p.transform, tag, x, y);
+			x += 1.5f;
+		}
+		return p;
+	}
+
+	/// <summary>The menu scene every screen looks up: camera with money panel and planes, sounds, ray cast, store, billing receiver.</summary>
+	void Menu()
+	{
+		Scene.Fresh();
+		GameObject cam = Scene.MainCamera().gameObject;
+		Scene.Make("Audio").AddComponent<AudioSourcePool>();
+		sound = Scene.Make("SoundEffect");
+		sound.AddComponent<SoundEffect>();
+		sound.AddComponent<CharacterSoundEffect>();
+		GameObject info = Scene.Make("PlayerInformation", cam.transform);
+		info.AddComponent<PlayerInformation>();
+		foreach (string n in new[] { "GoldLabel", "KokuLabel", "ShadowPowerLabel" })
+			Label(n, info.transform);
+		Scene.Make("ShadowPowerJar", Scene.Make("PlayerMoney", info.transform).transform);
+		Scene.Make("ShadowPowerText", cam.transform);
+		planes = Scene.Make("Planes", cam.transform);
+		planes.AddComponent<TweenWall>();
+		MenuTweenSystem tween = planes.AddComponent<MenuTweenSystem>();
+		tween.soundEffect = sound;
+		tween.leftWall = Scene.Make("LeftWall");
+		tween.rightWall = Scene.Make("RightWall");
+		tween.cameraObject = cam;
+		Plane("ConfirmStorePlane", "StoreButton", 4, -6, "AcceptBuyItem");
+		Plane("ConfirmStashPlane", T, -4, -6, "AcceptBuyItem");
+		GameObject shadow = Plane("ConfirmShadowPowerCampaignPlane", T, -4, -3, "AcceptBuyShadowPower", "ContinueButton");
+		Label("ContinueText", shadow.transform);
+		Label("ContinueButtonText", shadow.transform);
+		foreach (string n in new[] { "ConfirmNinjaHideOutPlane", "ConfirmCampaignPlane", "ConfirmReadyUpPlane", "ConfirmGeishaPlane" })
+			Plane(n, null, 0, 0);
+		ray = Scene.Make("MenuSystem").AddComponent<MenuSystemRayCast>();
+		ray.soundEffect = sound;
+		Scene.Make("PurchaseReceiver").AddComponent<PurchaseReceiver>();
+		Scene.Make("StoreSplash").AddComponent<StoreSplash>();
+		Scene.Make("IdleShuriken");
+		Btn("Store", null, "LocationButton", 6, 2);
+		Transform storePlane = Scene.Make("StorePlane", planes.transform).transform;
+		store = Scene.Make("StoreMenu").AddComponent<Store>();
+		string[] groups = { "food", "magic", "purchase", "shuriken", "geisha" }, categories = { "Food", "Magic", "Money", "Shuriken", "Geisha" };
+		for (int i = 0; i < groups.Length; i++)
+		{
+			GameObject group = Scene.Make(groups[i], storePlane);
+			Scroll(group);
+			Set(store, groups[i] + "ItemButtons", group);
+			Set(store, categories[i].ToLower() + "CategoryButton", Btn(categories[i] + "ON", storePlane, "StoreButton", i * 1.5f - 6, -5));
+		}
+		string[] food = { "STORE_OBJECT_RAMEN_1", TEA, "STORE_OBJECT_RAMEN_0" };
+		for (int i = 0; i < food.Length; i++)
+		{
+			GameObject item = Btn(food[i], store.foodItemButtons.transform, "StoreButton", i * 1.5f - 6, 2);
+			foreach (string n in new[] { "Title", "Detail", "Price" })
+				Label(n, item.transform);
+			Shown("SoldOutIcon", item.transform);
+		}
+		store.goldEffect = Effect("StoreGold");
+		store.kokuEffect = Effect("StoreKoku");
+		store.soundEffect = sound;
+	}
+
+	NinjaHideOut Hideout()
+	{
+		GameObject go = Shown("NinjaHideOut", Scene.Make("NinjaHideOutPlane", planes.transform).transform);
+		NinjaHideOut h = go.AddComponent<NinjaHideOut>();
+		Label("SpentKokuLabel", go.transform);
+		Label("NameLabel", go.transform);
+		foreach (string n in new[] { "Ryu", "Aki", "Mae", "Jin", "Kage", "Sato", "Keiko" })
+		{
+			GameObject model = Scene.Make(n, go.transform);
+			model.AddComponent<Animation>();
+			Set(h, n + "Prefab", model);
+			Set(h, n + "Bars", Scene.Make(n + "Bars", go.transform));
+		}
+		foreach (string s in new[] { "damage", "armour", "attack", "health", "recovery", "speed" })
+			Set(h, s + "Bar", Scene.Make(s + "Bar", go.transform));
+		h.characterScollSystem = Scene.Make("CharacterScroll", go.transform);
+		Scroll(h.characterScollSystem);
+		h.unlockButton = Btn("UnlockCharacter", go.transform, "NinjaHideOutButton", 0, -2);
+		h.unlockButton.AddComponent<Animation>();
+		Label("GoldUnlockLabel", h.unlockButton.transform);
+		Shown("GoldSymbol", h.unlockButton.transform);
+		h.effects = new[] { Scene.Make("Effect0"), Scene.Make("Effect1") };
+		h.characterPosition = Scene.Make("CharacterPosition");
+		h.goldEffect = Effect("HideoutGold");
+		h.soundEffect = sound;
+		h.characterSoundEffect = sound;
+		return h;
+	}
+
+	GeishaHouse Geisha()
+	{
+		GameObject go = Shown("GeishaHouse", Scene.Make("GeishaHideOutPlane", planes.transform).transform);
+		GeishaHouse g = go.AddComponent<GeishaHouse>();
+		foreach (string n in new[] { "Decoy", "Attack", "Shadow" })
+		{
+			GameObject overlay = Btn("Unlock" + n + "Geisha", go.transform, "GeishaButton", 0, 0);
+			overlay.AddComponent<Animation>();
+			Shown("GeishaGoldUnlockLabel", overlay.transform);
+			Shown("GoldSymbol", overlay.transform);
+			Set(g, "unlock" + n + "Overlay", overlay);
+		}
+		g.goldEffect = Effect("GeishaGold");
+		g.kokuEffect = Effect("GeishaKoku");
+		g.soundEffect = sound;
+		return g;
+	}
+
+	/// <summary>The stash under InventoryPlane: one item, two stash slots (free and locked), Ryu's plate, one ninja slot, Start, and what Start finds.</summary>
+	ReadyUp ReadyUpScreen()
+	{
+		Transform inv = Scene.Make("InventoryPlane", planes.transform).transform;
+		GameObject go = Scene.Make("ReadyUp", inv);
+		go.AddComponent<MeshRenderer>().enabled = false;
+		ReadyUp r = go.AddComponent<ReadyUp>();
+		Label("TitleLabel", go.transform);
+		GameObject hand = Scene.Make("HandContainer");
+		Scene.Make("Rice", hand.transform);
+		Scene.Make("NinjaHand", hand.transform).AddComponent<Animation>();
+		Transform content = Scene.Make("InventoryContent", inv).transform;
+		Label("ContinueText", Scene.Make("ShinjiTutorialOverlay", content).transform);
+		foreach (string n in new[] { "HandLocation0", "HandLocation1", "ReadyUpConnect" })
+			Scene.Make(n, content);
+		Transform buttons = Scene.Make("InventoryButtons", inv).transform;
+		foreach (string n in new[] { "TouchDisabler", "POS_NINJA_SLOT", "ReadyUpFoodArrow", "ReadyUpGeishaArrow", "ReadyUpMagicArrow", "ReadyUpWeaponArrow" })
+			Scene.Make(n, buttons);
+		GameObject ninjaSlot = Btn("NINJA_SLOT_0", Scene.Make("NINJA_SLOTS", buttons).transform, T, 6, 0, 9);
+		Shown("Frame", ninjaSlot.transform);
+		r.characterSlots = new[] { ninjaSlot };
+		GameObject item = Btn(TEA, inv, T, -2, 0);
+		item.AddComponent<MeshFilter>();
+		Label("quantityLabel", item.transform);
+		Shown("Icon", item.transform);
+		r.itemMeshes = new[] { item };
+		r.slotMeshList.Add(Btn("INVENTORY_SLOT_0", inv, T, 2, 0, 9));
+		r.slotMeshList.Add(Btn("INVENTORY_SLOT_2", inv, T, 4, 0, 9));
+		r.characterPlates = new[] { Btn("PLATE_MAIN_CHARACTER_RYU", inv, T, -4, 0) };
+		r.characterPlatePos = new[] { Scene.Make("POS_PLATE_MAIN_CHARACTER_RYU", inv) };
+		r.characterPlatePos[0].transform.position = new Vector3(-4, 0, 10);
+		r.characterScaleLarge = 1;
+		r.characterScaleSmall = 0.5f;
+		Btn("StartCampaignMissionButton", inv, T, 0, -2);
+		r.blueBlazeEffect = Scene.Make("BlueBlaze");
+		r.blueBlazeEffect.AddComponent<HTSpriteSheet>();
+		r.goldEffect = Effect("StashGold");
+		r.kokuEffect = Effect("StashKoku");
+		r.soundEffect = sound;
+		return r;
+	}
+
+	/// <summary>As the campaign panel does: level information first, then the inventory plane opens and the stash refreshes.</summary>
+	void OpenReadyUp(ReadyUp r, string level, int difficulty)
+	{
+		Host.Step();
+		r.SetLevelInformation(difficulty, level, true);
+		ray.CheckLocationButtonTouched("Inventory");
+		Host.Step();
+	}
+
+	static void Drag(GameObject from, GameObject to)
+	{
+		Host.SetTouches(new Touch(Scene.ScreenPoint(from.transform.position), TouchPhase.Began));
+		Host.Step();
+		Vector2 end = Scene.ScreenPoint(to.transform.position);
+		Host.SetTouches(new Touch(end, TouchPhase.Moved));
+		Host.Step();
+		Host.SetTouches(new Touch(end, TouchPhase.Ended));
+		Host.Step();
+	}
+}
