@@ -50,6 +50,18 @@ public static class Scene
 		return go;
 	}
 
+	/// <summary>Registers the load screen's scene with the objects LoadScreenControl looks up.</summary>
+	public static void LoadScreen()
+	{
+		Host.RegisterScene(GameConfig.LOAD_SCREEN, delegate
+		{
+			foreach (string name in new[] { "LoadingText", "Image", "Shuriken", "MessageText" })
+				Make(name).AddComponent<MeshRenderer>();
+			GameObject.Find("MessageText").AddComponent<TextMesh>();
+			Make("LoadScreen").AddComponent<LoadScreenControl>();
+		});
+	}
+
 	public static Vector2 ScreenPoint(Vector3 world)
 	{
 		Vector3 v = Camera.main.WorldToViewportPoint(world);

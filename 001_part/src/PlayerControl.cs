@@ -1186,9 +1186,9 @@ public class PlayerControl : CharacterControl
         else if (storeObjectName.Contains(GameConfig.STORE_OBJECT_ELIXER_1))
             attributes.attackRecoveryRate *= 1.50f;
         else if (storeObjectName.Contains(GameConfig.STORE_OBJECT_STAR_0))
-            attributes.shurikenChargeRate *= 1.25f;
+            attributes.shurikenChargeRate /= 1.25f;
         else if (storeObjectName.Contains(GameConfig.STORE_OBJECT_STAR_1))
-            attributes.shurikenChargeRate *= 1.50f;
+            attributes.shurikenChargeRate /= 1.50f;
         else if (storeObjectName.Contains(GameConfig.STORE_OBJECT_SPEED_DEMON))
             attributes.movementSpeed *= 1.25f;
         else if (storeObjectName.Contains(GameConfig.STORE_OBJECT_RESURRECTION))

@@ -120,7 +120,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < cs.Count; j++)
 				{
 					Collider a = cs[i], b = cs[j];
-					if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject || !boxes[i].Intersects(boxes[j])) continue;
+					if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject || !Meet(a, b) || !Meet(b, a) || !boxes[i].Intersects(boxes[j])) continue;
 					var body = a.attachedRigidbody;
 					if (body == null || body != b.attachedRigidbody) now.Add((a, b));
 				}
@@ -130,6 +130,9 @@ namespace UnityEngine
 			foreach (var p in now) Tell(p, old.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
 			foreach (var p in ended) Tell(p, "OnTriggerExit");
 		}
+
+		// The project's layer collision matrix: the geisha layer meets only enemies and bosses.
+		static bool Meet(Collider a, Collider b) => a.gameObject.layer != LayerMask.NameToLayer("Geisha") || b.gameObject.layer == LayerMask.NameToLayer("Enemy") || b.gameObject.layer == LayerMask.NameToLayer("Boss");
 
 		static bool Alive(Collider c) => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy;
 
@@ -178,7 +181,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Walks straight toward the destination at its speed; arrival (within stoppingDistance) ends the path.
+	// Walks straight over a flat nav mesh (keeping its height) toward the destination at its speed; arrival (within stoppingDistance) ends the path.
 	public class NavMeshAgent : Behaviour
 	{
 		Vector3 target;
@@ -227,10 +230,13 @@ namespace UnityEngine
 		internal override void Tick(float dt)
 		{
 			velocity = Vector3.zero;
-			if (!enabled || !hasPath || stopped || !updatePosition || dt <= 0f) return;
+			if (!enabled || !hasPath || stopped || dt <= 0f) return;
 			var to = target - transform.position;
+			to.y = 0f;
 			float left = to.magnitude - stoppingDistance, step = speed * dt;
 			var dir = to.normalized;
+			// With updatePosition off the agent still steers (velocity) but leaves the transform alone.
+			if (!updatePosition) { if (left > step) velocity = dir * speed; return; }
 			if (left <= step) hasPath = false;
 			else velocity = dir * speed;
 			transform.position += dir * Math.Max(0f, Math.Min(left, step));
