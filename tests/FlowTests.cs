@@ -16,13 +16,7 @@ public class FlowTests
 		string upload = Path.Combine(Scene.Fresh(), "upload");
 		Directory.CreateDirectory(upload);
 		Environment.SetEnvironmentVariable("UPLOAD_URL", new Uri(upload).AbsoluteUri);
-		Host.RegisterScene(Load, delegate
-		{
-			foreach (string name in new[] { "LoadingText", "Image", "Shuriken", "MessageText" })
-				Scene.Make(name).AddComponent<MeshRenderer>();
-			GameObject.Find("MessageText").AddComponent<TextMesh>();
-			Scene.Make("LoadScreen").AddComponent<LoadScreenControl>();
-		});
+		Scene.LoadScreen();
 		return upload;
 	}
 
