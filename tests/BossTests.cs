@@ -15,7 +15,6 @@ public class BossTests
 	static PlayerAttributes Ninja => GameplayScene.Field<PlayerAttributes>(Player);
 	static BasicBossAttributes Stats(BasicBossControl boss) => GameplayScene.Field<BasicBossAttributes>(boss);
 	static GameConfig.Boss Config(string key) => GameConfig.GetInstance().bosses[key];
-	static int Stat(string name) => PlayerProgress.GetInstance().playHistory.Peek().specialStats.TryGetValue(name, out int n) ? n : 0;
 	static Transform Body(BasicBossControl boss) => boss.GetPhysicsBody().transform;
 	static Vector3 Z(float z) => new Vector3(0, 0, z);
 
@@ -89,7 +88,7 @@ public class BossTests
 		EnemyControl zombie = GameplayScene.Enemy(start + Z(-8));
 		Assert.Equal(GameplayScene.Field<EnemyAttributes>(zombie).damage, Hurt(() => StepWhile(() => Player.GetHealth() == Ninja.maxHealth)), 4);
 		Assert.True(Vector3.Distance(zombie.GetPhysicsBody().transform.position, start) < 2);
-		GameplayScene.Drag(start, start + Z(-3), start + Z(-6), start + Z(-9));
+		Scene.Drag(start, start + Z(-3), start + Z(-6), start + Z(-9));
 		Host.RunFor(1);
 		Assert.False(zombie.IsAlive());
 		Assert.Equal("1/" + StandardGameplayObjects.nonBossCount, StandardGameplayObjects.killCounter.text);
@@ -106,7 +105,7 @@ public class BossTests
 		Assert.Null(GameObject.Find("BossShell"));
 		PlayerControl.kills = StandardGameplayObjects.nonBossCount - 1;
 		GameplayScene.Enemy(GameplayScene.PlayerAt + new Vector3(3, 0, 0));
-		GameplayScene.Tap(GameplayScene.PlayerAt, 2);
+		Scene.Tap(GameplayScene.PlayerAt, 2);
 		Host.RunFor(0.5f);
 		Assert.Equal("Headcount Achieved!", InGameMessage.GetInstance().GetComponent<TextMesh>().text);
 		Assert.Equal(PlayerAttributes.PlayerState.BossIntro, Player.GetState());
@@ -121,7 +120,7 @@ public class BossTests
 		Player.TriggerBoss();
 		Host.Step();
 		Assert.Equal(PlayerAttributes.PlayerState.Idle, Player.GetState());
-		Assert.Equal(1, Stat(GameConfig.SPECIAL_STAT_BOSS_ACTIVATED));
+		Assert.Equal(1, GameplayScene.Stat(GameConfig.SPECIAL_STAT_BOSS_ACTIVATED));
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -138,16 +137,16 @@ public class BossTests
 			BasicBossControl boss = Fight(key);
 			BasicBossAttributes stats = Stats(boss);
 			Body(boss).position = Z(4);
-			GameplayScene.Tap(Vector3.up, 2);
+			Scene.Tap(Vector3.up, 2);
 			Assert.Equal(config.health - Ninja.specialDamage * 0.5f, stats.health, 4);
 			stats.health = Ninja.specialDamage * 0.25f;
 			Host.RunFor(0.5f);
-			GameplayScene.Tap(Vector3.up, 2);
+			Scene.Tap(Vector3.up, 2);
 			Host.Run(3);
 			Assert.False(boss.IsAlive());
 			Assert.False(Body(boss).gameObject.active);
 			Assert.Equal(1, PlayerControl.kills);
-			Assert.Equal(1, Stat(GameConfig.SPECIAL_STAT_KUNAI_KILLS));
+			Assert.Equal(1, GameplayScene.Stat(GameConfig.SPECIAL_STAT_KUNAI_KILLS));
 			Host.RunFor(3);
 			Assert.Equal(key == "BOSS_DAIMYO", PlayerProgress.GetInstance().GetCampaigns(GameConfig.CAMPAIGN_LEVEL_TAG + Levels[key]).completed[0]);
 			Assert.Empty(Host.exceptions);

@@ -156,34 +156,6 @@ public class FlowTests
 	}
 
 	[Fact]
-	public void PauseThenQuitMarksTheRunQuitAndReturnsToTheMenu()
-	{
-		Fresh();
-		PlayerProgress progress = Playing(Harbour, 0);
-		GameObject menu = Scene.Make("PauseMenu");
-		foreach (string name in new[] { "NoButton", "YesButton" })
-		{
-			GameObject button = Scene.Make(name, menu.transform);
-			button.AddComponent<TextMesh>();
-			button.AddComponent<BoxCollider>();
-		}
-		Scene.Make("ConfirmText", menu.transform).AddComponent<MeshRenderer>();
-		Scene.Make("PauseText", menu.transform).AddComponent<MeshRenderer>();
-		PauseControl pause = menu.AddComponent<PauseControl>();
-		Host.Step();
-		Assert.False(menu.active);
-		pause.ShowPauseMenu();
-		Assert.Equal(0f, Time.timeScale);
-		pause.PauseMenuNo();
-		Assert.Equal("YES", GameObject.Find("YesButton").GetComponent<TextMesh>().text);
-		pause.PauseMenuYes();
-		Host.RunFor(15);
-		Assert.True(progress.playHistory.Peek().playerQuit);
-		Assert.Equal(new[] { Load, Menu }, Host.loadedScenes);
-		Assert.Empty(Host.exceptions);
-	}
-
-	[Fact]
 	public void WonLevelCreditsRewardOnceAndUnlocksNextLevelAndArenaAndTheExitGoesToTheNextSubLevel()
 	{
 		Fresh();

@@ -9,7 +9,6 @@ public class GameplayRunTests
 	static PlayerProgress Progress => PlayerProgress.GetInstance();
 	static LevelStat Run => Progress.playHistory.Peek();
 	static string Message => InGameMessage.GetInstance().GetComponent<TextMesh>().text;
-	static int SpecialStat(string name) => Run.specialStats.TryGetValue(name, out int v) ? v : 0;
 	static EnemyControl[] Enemies() => Object.FindObjectsOfType(typeof(EnemyControl)).Cast<EnemyControl>()
 		.Where(e => GameplayScene.Field<EnemyAttributes>(e).health > 0).ToArray();
 
@@ -18,6 +17,7 @@ public class GameplayRunTests
 	{
 		Scene.Fresh();
 		GameplayScene.Load(Forest);
+		Assert.Null(GameObject.Find("YesButton"));
 		GameplayScene.TapHud("PauseButton");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal("RESUME", GameObject.Find("YesButton").GetComponent<TextMesh>().text);
@@ -58,7 +58,7 @@ public class GameplayRunTests
 		Host.RunFor(2.5f);
 		Assert.False(Run.success);
 		Assert.True(Run.displayScore);
-		Assert.Equal((int)Dmg.BOSS_ZOMBIE, SpecialStat(GameConfig.SPECIAL_STAT_KILLED_BY));
+		Assert.Equal((int)Dmg.BOSS_ZOMBIE, GameplayScene.Stat(GameConfig.SPECIAL_STAT_KILLED_BY));
 		Assert.Equal(GameConfig.LOAD_SCREEN, Application.loadedLevelName);
 		Assert.Empty(Host.exceptions);
 	}
@@ -66,7 +66,7 @@ public class GameplayRunTests
 	static void KunaiBlast(int enemies)
 	{
 		for (int i = 0; i < enemies; i++) GameplayScene.Enemy(GameplayScene.PlayerAt + Quaternion.Euler(0, 45 * i - 90, 0) * Vector3.forward * 3);
-		GameplayScene.Tap(GameplayScene.PlayerAt, 2);
+		Scene.Tap(GameplayScene.PlayerAt, 2);
 		Host.RunFor(0.5f);
 	}
 
@@ -79,8 +79,8 @@ public class GameplayRunTests
 		KunaiBlast(5);
 		Assert.Equal("5/" + StandardGameplayObjects.nonBossCount, StandardGameplayObjects.killCounter.text);
 		Assert.Equal("5 Kill Combo!", Message);
-		Assert.Equal(5, SpecialStat(GameConfig.SPECIAL_STAT_KUNAI_KILLS));
-		Assert.Equal(1, SpecialStat(GameConfig.SPECIAL_STAT_5_COMBO_KILLS));
+		Assert.Equal(5, GameplayScene.Stat(GameConfig.SPECIAL_STAT_KUNAI_KILLS));
+		Assert.Equal(1, GameplayScene.Stat(GameConfig.SPECIAL_STAT_5_COMBO_KILLS));
 		Assert.False(Progress.GetChallengeComplete(Forest, combo, 0));
 		Assert.Equal(0, Run.kokuChallenges);
 		Host.RunFor(7f);
@@ -122,11 +122,11 @@ public class GameplayRunTests
 		Assert.Equal(1, group.childCount);
 		string reward = GameplayScene.Field<string>(group.GetChild(0).GetComponent<RewardGeishaControl>(), "rewardString");
 		Assert.Contains(reward, GameConfig.GetInstance().rewardGeishaRewards);
-		GameplayScene.Tap(group.GetChild(0).position);
+		Scene.Tap(group.GetChild(0).position);
 		Host.RunFor(2f);
 		Assert.Equal(int.Parse(reward.Substring(1)), reward[0] == 'K' ? Run.kokuCollected : Run.goldCollected);
 		Assert.Equal(0, reward[0] == 'K' ? Run.goldCollected : Run.kokuCollected);
-		Assert.Equal(1, SpecialStat(GameConfig.SPECIAL_STAT_GEISHAS_RESCUED));
+		Assert.Equal(1, GameplayScene.Stat(GameConfig.SPECIAL_STAT_GEISHAS_RESCUED));
 		Assert.Equal(new[] { 1002000 }, Progress.GetCampaigns(Forest).geishaGroupsCollected);
 
 		Progress.itemSlots[GameConfig.INVENTORY_SLOT_0].itemName = GameConfig.STORE_OBJECT_GEISHA_0;
@@ -215,7 +215,7 @@ public class GameplayRunTests
 		PlayerProgress.Highscore best = Progress.localHighscore[board];
 		best.Score = 500;
 		best.Score = 300;
-		typeof(PlayerProgress).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		Scene.Drop(typeof(PlayerProgress));
 		Assert.Equal(500, Progress.GetLocalHighscore(Arena));
 		Assert.True(Progress.localHighscore[board].Dirty);
 	}
@@ -231,7 +231,7 @@ public class GameplayRunTests
 		foreach (var (type, stat) in stats)
 		{
 			Progress.AddKillCount(type);
-			Assert.Equal(1, SpecialStat(stat));
+			Assert.Equal(1, GameplayScene.Stat(stat));
 		}
 		Progress.AddKillCount(Dmg.NORMAL_ATTACK);
 		Assert.Equal(4, Run.specialStats.Count);

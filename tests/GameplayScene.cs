@@ -162,37 +162,10 @@ public static class GameplayScene
 		root.active = true;
 	}
 
-	/// <summary>One finger at a world point for one frame.</summary>
-	public static void Touch(Vector3 world, TouchPhase phase, int tapCount = 1)
-	{
-		Host.SetTouches(new Touch(Scene.ScreenPoint(world), phase, 0, tapCount));
-		Host.Step();
-	}
-
-	/// <summary>Touches down on the first point, moves through the others and lifts on the last.</summary>
-	public static void Drag(params Vector3[] points)
-	{
-		Touch(points[0], TouchPhase.Began);
-		for (int i = 1; i < points.Length; i++) Touch(points[i], TouchPhase.Moved);
-		Touch(points[points.Length - 1], TouchPhase.Ended);
-	}
-
-	public static void Tap(Vector3 world, int tapCount = 1)
-	{
-		Touch(world, TouchPhase.Began, tapCount);
-		Touch(world, TouchPhase.Ended, tapCount);
-	}
-
 	/// <summary>Taps a HUD object through the HUD camera.</summary>
-	public static void TapHud(string name)
-	{
-		Vector3 v = StandardGameplayObjects.hudCamera.WorldToViewportPoint(GameObject.Find(name).transform.position);
-		Vector2 p = new Vector2(v.x * Screen.width, v.y * Screen.height);
-		Host.SetTouches(new Touch(p, TouchPhase.Began));
-		Host.Step();
-		Host.SetTouches(new Touch(p, TouchPhase.Ended));
-		Host.Step();
-	}
+	public static void TapHud(string name) => Scene.Tap(GameObject.Find(name).transform.position, 1, StandardGameplayObjects.hudCamera);
+
+	public static int Stat(string name) => PlayerProgress.GetInstance().playHistory.Peek().specialStats.TryGetValue(name, out int n) ? n : 0;
 
 	/// <summary>Takes a pooled enemy of the type and puts it in play at the point, as the spawner does.</summary>
 	public static EnemyControl Enemy(Vector3 at, string type = "ENEMY_TYPE_STANDARD")

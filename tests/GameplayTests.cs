@@ -16,7 +16,6 @@ public class GameplayTests
 
 	static PlayerAttributes Stats(PlayerControl player) => GameplayScene.Field<PlayerAttributes>(player);
 	static float Health(EnemyControl zombie) => GameplayScene.Field<EnemyAttributes>(zombie).health;
-	static int Stat(string name) => PlayerProgress.GetInstance().playHistory.Peek().specialStats.TryGetValue(name, out int n) ? n : 0;
 	static Vector3 Near(float x, float z) => GameplayScene.PlayerAt + new Vector3(x, 0, z);
 	static bool Usable(int slot) => GameObject.Find(GameConfig.INVENTORY_SLOT_TAG + slot).collider.enabled;
 
@@ -60,7 +59,7 @@ public class GameplayTests
 		float before = Health(zombie);
 		PlayerAttributes stats = Stats(player);
 
-		GameplayScene.Drag(start, Near(0, 3), Near(0, 6), Near(0, 9), Near(0, 12));
+		Scene.Drag(start, Near(0, 3), Near(0, 6), Near(0, 9), Near(0, 12));
 		Host.RunFor(1f);
 		Assert.True(Health(zombie) < before);
 		Assert.True(stats.attackTimeRemaining < stats.maxAttackTimeRemaining);
@@ -80,18 +79,18 @@ public class GameplayTests
 		Host.Step();
 		float before = Health(zombie);
 
-		GameplayScene.Tap(zombie.GetPhysicsBody().transform.position + Vector3.up);
+		Scene.Tap(zombie.GetPhysicsBody().transform.position + Vector3.up);
 		Assert.Equal(2, player.GetShurikenCount());
 		Host.Run(3);
 		Assert.True(Health(zombie) < before);
-		GameplayScene.Tap(zombie.GetPhysicsBody().transform.position + Vector3.up);
-		GameplayScene.Tap(zombie.GetPhysicsBody().transform.position + Vector3.up);
+		Scene.Tap(zombie.GetPhysicsBody().transform.position + Vector3.up);
+		Scene.Tap(zombie.GetPhysicsBody().transform.position + Vector3.up);
 		Host.Run(3);
 		Assert.Equal(0, player.GetShurikenCount());
-		Assert.Equal(1, Stat(GameConfig.SPECIAL_STAT_SHURIKEN_KILLS));
+		Assert.Equal(1, GameplayScene.Stat(GameConfig.SPECIAL_STAT_SHURIKEN_KILLS));
 
 		before = Health(other);
-		GameplayScene.Tap(other.GetPhysicsBody().transform.position + Vector3.up);
+		Scene.Tap(other.GetPhysicsBody().transform.position + Vector3.up);
 		Host.Step();
 		Assert.Equal(before, Health(other));
 		Assert.True(GameObject.Find("ShurikenSlot").transform.FindChild("ErrorEffect").GetComponent<HTSpriteSheet>().IsPlaying());
@@ -110,14 +109,14 @@ public class GameplayTests
 		Host.Step();
 		float nearBefore = Health(near), farBefore = Health(far);
 
-		GameplayScene.Tap(GameplayScene.PlayerAt + Vector3.up, 2);
+		Scene.Tap(GameplayScene.PlayerAt + Vector3.up, 2);
 		Assert.Equal(2, player.GetSpecialCount());
 		Assert.True(Health(near) < nearBefore);
 		Assert.Equal(farBefore, Health(far));
-		GameplayScene.Tap(GameplayScene.PlayerAt + Vector3.up, 2);
+		Scene.Tap(GameplayScene.PlayerAt + Vector3.up, 2);
 		Assert.Equal(2, player.GetSpecialCount());
 		Host.RunFor(0.5f);
-		GameplayScene.Tap(GameplayScene.PlayerAt + Vector3.up, 2);
+		Scene.Tap(GameplayScene.PlayerAt + Vector3.up, 2);
 		Assert.Equal(1, player.GetSpecialCount());
 		Host.RunFor(5f);
 		Assert.Equal(2, player.GetSpecialCount());
@@ -168,10 +167,10 @@ public class GameplayTests
 		Assert.True(Usable(0));
 		EnemyControl zombie = GameplayScene.Enemy(Near(4, 4));
 		Host.Step();
-		GameplayScene.Tap(zombie.GetPhysicsBody().transform.position + Vector3.up);
+		Scene.Tap(zombie.GetPhysicsBody().transform.position + Vector3.up);
 		Host.RunFor(0.5f);
 		Assert.Equal(2, player.GetShurikenCount());
-		Assert.Equal(1, Stat(GameConfig.SPECIAL_STAT_SHURIKEN_KILLS));
+		Assert.Equal(1, GameplayScene.Stat(GameConfig.SPECIAL_STAT_SHURIKEN_KILLS));
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -183,12 +182,12 @@ public class GameplayTests
 		GameplayScene.Enemy(Near(8, 6));
 		GameplayScene.TapHud(GameConfig.INVENTORY_SLOT_TAG + 0);
 		Host.RunFor(15f);
-		Assert.Equal(1, Stat(GameConfig.SPECIAL_STAT_ATTACK_GEISHA_KILLS));
+		Assert.Equal(1, GameplayScene.Stat(GameConfig.SPECIAL_STAT_ATTACK_GEISHA_KILLS));
 
 		GameplayScene.Enemy(Near(-8, 8));
 		GameplayScene.TapHud(GameConfig.INVENTORY_SLOT_TAG + 1);
 		Host.RunFor(1.1f);
-		GameplayScene.Tap(Near(6, -4));
+		Scene.Tap(Near(6, -4));
 		Host.Step();
 		Transform decoy = StandardGameplayObjects.enemyTarget;
 		Assert.NotNull(decoy.parent.GetComponent<GeishaControl>());
@@ -197,10 +196,10 @@ public class GameplayTests
 
 		GameplayScene.TapHud(GameConfig.INVENTORY_SLOT_TAG + 2);
 		Host.RunFor(1.1f);
-		GameplayScene.Tap(Near(0, -2));
+		Scene.Tap(Near(0, -2));
 		Host.RunFor(12f);
-		Assert.Equal(1, Stat(GameConfig.SPECIAL_STAT_SHADOW_GEISHA_KILLS));
-		Assert.Equal(3, Stat(GameConfig.SPECIAL_STAT_GEISHAS_USED));
+		Assert.Equal(1, GameplayScene.Stat(GameConfig.SPECIAL_STAT_SHADOW_GEISHA_KILLS));
+		Assert.Equal(3, GameplayScene.Stat(GameConfig.SPECIAL_STAT_GEISHAS_USED));
 		Assert.Empty(Host.exceptions);
 	}
 

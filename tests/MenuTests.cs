@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -128,7 +127,7 @@ public class MenuTests
 		Menu();
 		ReadyUp r = ReadyUpScreen();
 		OpenReadyUp(r, "CAMPAIGN_LEVEL_HARBOUR", 0);
-		Drag(r.itemMeshes[0], r.slotMeshList[0]);
+		Scene.Drag(r.itemMeshes[0].transform.position, r.slotMeshList[0].transform.position);
 		Scene.Tap(r.slotMeshList[1]);
 		Scene.Tap(GameObject.Find("ConfirmStashPlane/AcceptBuyItem"));
 		PlayerProgress saved = Reload();
@@ -146,7 +145,7 @@ public class MenuTests
 		Menu();
 		ReadyUp r = ReadyUpScreen();
 		OpenReadyUp(r, "CAMPAIGN_LEVEL_HARBOUR", 1);
-		Drag(r.characterPlates[0], r.characterSlots[0]);
+		Scene.Drag(r.characterPlates[0].transform.position, r.characterSlots[0].transform.position);
 		P.shadowPower = 1;
 		P.shadowPowerTimer = PlayerInformation.getCurrentTimeInSeconds();
 		P.firstTimeShadowPowerRunOut = false;
@@ -192,8 +191,8 @@ public class MenuTests
 
 	static PlayerProgress Reload()
 	{
-		typeof(PlayerProgress).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		return PlayerProgress.GetInstance();
+		Scene.Drop(typeof(PlayerProgress));
+		return P;
 	}
 
 	static void Set(object o, string field, object value) => o.GetType().GetField(field).SetValue(o, value);
@@ -404,14 +403,4 @@ public class MenuTests
 		Host.Step();
 	}
 
-	static void Drag(GameObject from, GameObject to)
-	{
-		Host.SetTouches(new Touch(Scene.ScreenPoint(from.transform.position), TouchPhase.Began));
-		Host.Step();
-		Vector2 end = Scene.ScreenPoint(to.transform.position);
-		Host.SetTouches(new Touch(end, TouchPhase.Moved));
-		Host.Step();
-		Host.SetTouches(new Touch(end, TouchPhase.Ended));
-		Host.Step();
-	}
 }

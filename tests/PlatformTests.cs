@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,7 +17,7 @@ public class PlatformTests
 				Settings saved = Settings.GetInstance();
 				saved.musicVolume = saved.sfxVolume = false;
 				saved.SaveInstance();
-				typeof(Settings).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+				Scene.Drop(typeof(Settings));
 			}
 			GameplayScene.Load(Forest);
 			AudioSource music = GameObject.Find("Music").GetComponent<AudioSource>();
@@ -30,7 +29,7 @@ public class PlatformTests
 
 			EnemyControl zombie = GameplayScene.Enemy(GameplayScene.PlayerAt + new Vector3(0, 0, 6));
 			Host.Step();
-			GameplayScene.Tap(zombie.GetPhysicsBody().transform.position + Vector3.up * 2);
+			Scene.Tap(zombie.GetPhysicsBody().transform.position + Vector3.up * 2);
 			AudioSource sfx = GameObject.Find("AudioSources").GetComponents<AudioSource>().Single(a => a.clip != null && a.clip.name == AudioAssets.WEAPON_SHURIKEN);
 			Assert.Equal(!on, sfx.mute);
 			Assert.Empty(Host.exceptions);
@@ -116,7 +115,7 @@ public class PlatformTests
 		Assert.NotNull(player.transform.FindChild("PlayerPrefab"));
 
 		Vector3 target = new Vector3(6, 0, 8);
-		GameplayScene.Touch(target, TouchPhase.Began);
+		Scene.Touch(target, TouchPhase.Began);
 		Host.RunFor(5f);
 		Assert.True(Vector3.Distance(target, player.transform.position) < 0.1f);
 		Assert.Equal(player.transform.position, rig.position);
@@ -148,5 +147,21 @@ public class PlatformTests
 		Host.RunFor(2f);
 		Assert.NotEqual(walked, enemy.transform.position);
 		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void F5TogglesBetweenA720pWindowAndFullScreen()
+	{
+		Scene.Fresh();
+		Scene.Make("Options").AddComponent<FullScreenOption>();
+		Host.PressKey(KeyCode.F5);
+		Host.Step();
+		Assert.False(Screen.fullScreen);
+		Assert.Equal(1280, Screen.width);
+		Host.Step();
+		Assert.Equal(720, Screen.height);
+		Host.PressKey(KeyCode.F5);
+		Host.Step();
+		Assert.True(Screen.fullScreen);
 	}
 }

@@ -20,7 +20,8 @@ public static class Scene
 		return dir;
 	}
 
-	static void Drop(Type type)
+	/// <summary>Drops the cached instance of the class, so the next GetInstance reads the saved file.</summary>
+	public static void Drop(Type type)
 	{
 		foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 			if (f.FieldType == type) f.SetValue(null, null);
@@ -62,19 +63,33 @@ public static class Scene
 		});
 	}
 
-	public static Vector2 ScreenPoint(Vector3 world)
+	public static Vector2 ScreenPoint(Vector3 world, Camera cam = null)
 	{
-		Vector3 v = Camera.main.WorldToViewportPoint(world);
+		Vector3 v = (cam ?? Camera.main).WorldToViewportPoint(world);
 		return new Vector2(v.x * Screen.width, v.y * Screen.height);
 	}
 
-	/// <summary>Touches the object on screen for one frame, then lifts the finger the next.</summary>
-	public static void Tap(GameObject target, int tapCount = 1)
+	/// <summary>One finger at a world point, as the camera (else the main one) sees it, for one frame.</summary>
+	public static void Touch(Vector3 world, TouchPhase phase, int tapCount = 1, Camera cam = null)
 	{
-		Vector2 p = ScreenPoint(target.transform.position);
-		Host.SetTouches(new Touch(p, TouchPhase.Began, 0, tapCount));
+		Host.SetTouches(new Touch(ScreenPoint(world, cam), phase, 0, tapCount));
 		Host.Step();
-		Host.SetTouches(new Touch(p, TouchPhase.Ended, 0, tapCount));
-		Host.Step();
+	}
+
+	/// <summary>Touches the point for one frame, then lifts the finger the next.</summary>
+	public static void Tap(Vector3 world, int tapCount = 1, Camera cam = null)
+	{
+		Touch(world, TouchPhase.Began, tapCount, cam);
+		Touch(world, TouchPhase.Ended, tapCount, cam);
+	}
+
+	public static void Tap(GameObject target, int tapCount = 1) => Tap(target.transform.position, tapCount);
+
+	/// <summary>Touches down on the first point, moves through the others and lifts on the last.</summary>
+	public static void Drag(params Vector3[] points)
+	{
+		Touch(points[0], TouchPhase.Began);
+		for (int i = 1; i < points.Length; i++) Touch(points[i], TouchPhase.Moved);
+		Touch(points[points.Length - 1], TouchPhase.Ended);
 	}
 }

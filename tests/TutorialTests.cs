@@ -88,13 +88,7 @@ public class TutorialTests
 	/// <summary>Taps the HUD under Shinji's speech bubble through the HUD camera.</summary>
 	static void Next(int taps = 1)
 	{
-		Vector3 v = GameObject.Find("HUD/HUDCam").camera.WorldToViewportPoint(HudOrigin + Bubble);
-		for (int i = 0; i < taps; i++)
-			foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })
-			{
-				Host.SetTouches(new Touch(new Vector2(v.x * Screen.width, v.y * Screen.height), phase));
-				Host.Step();
-			}
+		for (int i = 0; i < taps; i++) Scene.Tap(HudOrigin + Bubble, 1, GameObject.Find("HUD/HUDCam").camera);
 	}
 
 	[Fact]
@@ -122,32 +116,32 @@ public class TutorialTests
 		step("Sequence0", 0);
 		Next();
 		step("Sequence1", 1);
-		Tap(At(0, 10));
+		Scene.Tap(At(0, 10));
 		Host.RunFor(1);
 		step("Sequence2", -1);
-		Tap(At(0, 20));
+		Scene.Tap(At(0, 20));
 		Host.RunFor(1.5f);
 		step("Sequence3", 2);
-		Tap(new Vector3(0, 2, 35));
+		Scene.Tap(new Vector3(0, 2, 35));
 		Host.RunFor(0.5f);
 		step("Sequence4", 3);
 		Assert.Equal("2", GameObject.Find("S_Slot0_text").GetComponent<TextMesh>().text);
 		Next();
 		Host.RunFor(1.5f);
 		step("Sequence7", 4);
-		Drag(At(0, 26), At(3, 31), At(3, 36), At(3, 41), At(3, 46));
+		Scene.Drag(At(0, 26), At(3, 31), At(3, 36), At(3, 41), At(3, 46));
 		Host.RunFor(2);
 		step("Sequence8", 5);
 		Next(4);
 		step("Sequence10", 9);
 		Host.RunFor(1);
-		Tap(GameObject.Find("Player/PhysicsBody").transform.position + Vector3.up, 2);
+		Scene.Tap(GameObject.Find("Player/PhysicsBody").transform.position + Vector3.up, 2);
 		Host.RunFor(0.5f);
 		step("Sequence11", 10);
 		Next(2);
 		step("Sequence12", -1);
 		Host.RunFor(2);
-		Tap(GameObject.Find("Player/PhysicsBody").transform.position + Vector3.up, 2);
+		Scene.Tap(GameObject.Find("Player/PhysicsBody").transform.position + Vector3.up, 2);
 		Host.RunFor(0.5f);
 		step("Sequence13", 12);
 		Next();

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Data for the shared boss AI, built from the boss's GameConfig entry.
 /// </summary>

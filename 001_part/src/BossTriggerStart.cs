@@ -14,7 +14,6 @@ public class BossTriggerStart : MonoBehaviour
 
 	public void OnTriggerEnter(Collider other)
 	{
-		// A HeadCount trigger ignores bodies walking in; an Enter trigger only reacts to the player.
 		if(triggered || (other != null && (triggerType == TriggerType.HeadCount || other.gameObject.layer != LayerMask.NameToLayer("Player"))))
 			return;
 		triggered = true;

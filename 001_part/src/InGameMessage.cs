@@ -8,7 +8,7 @@ public class InGameMessage : MonoBehaviour
 {
 	private static InGameMessage instance;
 
-	private readonly float SHOW_TIME = 2f;
+	private const float SHOW_TIME = 2f;
 
 	private TextMesh textMesh;
 	private float hideTime;

@@ -31,7 +31,7 @@ public class PlayerInformation : MonoBehaviour
 
 	public static int getCurrentTimeInSeconds()
 	{
-		return (int)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+		return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 	}
 
 	/// <summary>

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class SpeechBubble : MonoBehaviour
 {
-	private readonly int LINE_COUNT = 4;
-	private readonly int LINE_LENGTH = 42;
+	private const int LINE_COUNT = 4;
+	private const int LINE_LENGTH = 42;
 
 	/// <summary>
 	/// Called while the overlay is shown, so the lines are found by name. Whatever does not fit

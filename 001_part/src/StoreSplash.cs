@@ -10,7 +10,6 @@ public class StoreSplash : MonoBehaviour
 {
 	public enum ScreenTypes { Splash };
 
-	private ScreenTypes screenType;
 	private MenuTweenSystem tweenSystem;
 	private MenuSystemRayCast menuRayCast;
 	private Store store;
@@ -22,23 +21,14 @@ public class StoreSplash : MonoBehaviour
 		store = FindObjectOfType(typeof(Store)) as Store;
 	}
 
-	/// <summary>
-	/// Chooses which screen of the splash the buttons act on; the info text is for screens other
-	/// than the splash, and only the splash is left.
-	/// </summary>
+	/* Callers name the screen the buttons act on; the splash is the only one. */
 	public void SetStoreSplashScreenInfo(string info, ScreenTypes type)
 	{
-		screenType = type;
 	}
 
 	public void CheckStoreSplashButtonsTouched(string buttonName)
 	{
-		switch (screenType)
-		{
-		case ScreenTypes.Splash:
-			StartCoroutine(OpenStore(buttonName));
-			break;
-		}
+		StartCoroutine(OpenStore(buttonName));
 	}
 
 	/// <summary>

@@ -7,7 +7,6 @@ using UnityEngine;
 public class TweenAnimation : MonoBehaviour
 {
 	public bool play;
-	public float time = 1f;
 
 	private Vector3 scale;
 
@@ -22,7 +21,7 @@ public class TweenAnimation : MonoBehaviour
 		{
 			play = false;
 			transform.localScale = Vector3.zero;
-			iTween.ScaleTo(gameObject, iTween.Hash("scale", scale, "time", time, "easetype", iTween.EaseType.spring));
+			iTween.ScaleTo(gameObject, iTween.Hash("scale", scale, "time", 1f, "easetype", iTween.EaseType.spring));
 		}
 	}
 }

@@ -14,7 +14,7 @@ public static class GooglePlayDownloader
 	// The main expansion file (main.<version>.<package>.obb) in that folder, or null while there is none.
 	public static string GetMainOBBPath(string expansionPath)
 	{
-		if (expansionPath == null || !Directory.Exists(expansionPath))
+		if (!Directory.Exists(expansionPath))
 			return null;
 		string[] files = Directory.GetFiles(expansionPath, "main.*.obb");
 		return files.Length > 0 ? files[0] : null;

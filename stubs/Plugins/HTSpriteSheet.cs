@@ -37,7 +37,5 @@ public class HTSpriteSheet : MonoBehaviour
 	{
 		int frames = tilesX * tilesY;
 		frame = Math.Max(0, Math.Min(frames - 1, (int)(progress * frames)));
-		if (renderer != null && renderer.material != null)
-			renderer.material.SetTextureOffset("_MainTex", new Vector2((frame % tilesX) / (float)tilesX, 1f - (frame / tilesX + 1) / (float)tilesY));
 	}
 }

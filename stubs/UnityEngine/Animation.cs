@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Once = 1, Loop = 2, ClampForever = 8 }
 
 	public class TrackedReference { }
 
@@ -22,7 +22,7 @@ namespace UnityEngine
 			get => length > 0f ? time / length : 0f;
 			set => time = value * length;
 		}
-		internal bool ends => wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong && wrapMode != WrapMode.ClampForever;
+		internal bool ends => wrapMode != WrapMode.Loop && wrapMode != WrapMode.ClampForever;
 	}
 
 	// One state per clip name, made on first use; a non-looping state stops once its time passes its length.

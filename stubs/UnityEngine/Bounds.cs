@@ -23,14 +23,6 @@ namespace UnityEngine
 			return a.x <= ob.x && b.x >= oa.x && a.y <= ob.y && b.y >= oa.y && a.z <= ob.z && b.z >= oa.z;
 		}
 
-		public void Encapsulate(Vector3 p)
-		{
-			Vector3 a = min, b = max;
-			a = new Vector3(Math.Min(a.x, p.x), Math.Min(a.y, p.y), Math.Min(a.z, p.z));
-			b = new Vector3(Math.Max(b.x, p.x), Math.Max(b.y, p.y), Math.Max(b.z, p.z));
-			center = (a + b) * 0.5f; extents = (b - a) * 0.5f;
-		}
-
 		// Slab test; a ray starting inside hits at distance 0.
 		public bool IntersectRay(Ray ray, out float distance)
 		{

@@ -51,7 +51,7 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; } = 960;
 		public static int height { get; private set; } = 640;
-		public static bool fullScreen { get; set; } = true;
+		public static bool fullScreen { get; private set; } = true;
 		public static Resolution currentResolution => new Resolution { width = width, height = height };
 
 		public static void SetResolution(int width, int height, bool fullscreen)

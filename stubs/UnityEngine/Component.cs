@@ -13,12 +13,10 @@ namespace UnityEngine
 		public override string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
 		public Animation animation => go.animation;
-		public Camera camera => go.camera;
 		public Collider collider => go.collider;
 		public Renderer renderer => go.renderer;
 
 		public T GetComponent<T>() where T : Component => go.GetComponent<T>();
-		public T[] GetComponents<T>() where T : Component => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() where T : Component => go.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component => go.GetComponentsInChildren<T>(includeInactive);

@@ -102,11 +102,11 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			var parts = name.TrimStart('/').Split('/');
+			var parts = name.Split('/');
 			string rest = string.Join("/", parts.Skip(1));
 			foreach (var go in Host.Live())
 			{
-				if (go.name != parts[0] || (name.StartsWith("/") && go.transform.parent != null)) continue;
+				if (go.name != parts[0]) continue;
 				var t = parts.Length == 1 ? go.transform : go.transform.Find(rest);
 				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}

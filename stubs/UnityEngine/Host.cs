@@ -76,7 +76,6 @@ namespace UnityEngine
 
 		public static void SetTouches(params Touch[] touches) => Input.touchList = touches;
 		public static void PressKey(KeyCode key) => Input.keys.Add(key);
-		public static void SetScreen(int width, int height) => Screen.SetResolution(width, height, Screen.fullScreen);
 
 		internal static GameObject[] Live() => objects.Where(go => !go.destroyed && go.activeInHierarchy && go.inScene).ToArray();
 
@@ -231,9 +230,7 @@ namespace UnityEngine
 					go.destroyed = true;
 					objects.Remove(go);
 					break;
-				case Transform t: t.dying = false; break;
 				case Component c: Finish(c); c.go.components.Remove(c); break;
-				default: o.destroyed = true; break;
 			}
 		}
 

@@ -34,7 +34,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch
 	{
@@ -44,7 +44,6 @@ namespace UnityEngine
 			this.phase = phase;
 			this.fingerId = fingerId;
 			this.tapCount = tapCount;
-			deltaPosition = Vector2.zero;
 		}
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
@@ -58,11 +57,11 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static Touch[] touchList = new Touch[0];
-		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
 		public static Touch[] touches => (Touch[])touchList.Clone();
 		public static int touchCount => touchList.Length;
 		public static Touch GetTouch(int index) => touchList[index];
+		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 
 		internal static void Clear()
@@ -128,24 +127,22 @@ namespace UnityEngine
 	{
 		public static Object Load(string path) => Load(path, null);
 
-		public static Object Load(string path, Type systemTypeInstance)
+		public static Object Load(string path, Type type)
 		{
-			var type = systemTypeInstance;
 			if (Host.resources.TryGetValue(path, out var found) && (type == null || type.IsInstanceOfType(found))) return found;
-			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
-			string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault(f => !f.EndsWith(".meta")) : null;
-			if (file != null && (type == null || type.IsAssignableFrom(typeof(TextAsset))))
+			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
+			string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+			if (file != null && type == null)
 				return Host.resources[path] = new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
 			type ??= path.StartsWith("Audio/") ? typeof(AudioClip) : path.Contains("Material") ? typeof(Material) : null;
-			if (type == null || type.IsAbstract || type == typeof(Object) || type == typeof(GameObject) || type == typeof(TextAsset) || typeof(Component).IsAssignableFrom(type) || !typeof(Object).IsAssignableFrom(type))
-				return null;
+			if (type != typeof(AudioClip) && type != typeof(Material)) return null;
 			var placeholder = (Object)Activator.CreateInstance(type, true);
 			placeholder.name = Path.GetFileName(path);
 			return Host.resources[path] = placeholder;
 		}
 
 		public static void UnloadAsset(Object assetToUnload) { }
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { readyFrame = Host.frame + 1 };
+		public static void UnloadUnusedAssets() { }
 	}
 
 	public class AssetBundle : Object

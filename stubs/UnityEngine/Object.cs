@@ -54,18 +54,9 @@ namespace UnityEngine
 		public static Object Instantiate(Object original) => Clone(original, null, default);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
 
-		internal virtual Object Copy() => (Object)MemberwiseClone();
-
 		static Object Clone(Object original, Vector3? position, Quaternion rotation)
 		{
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src is null)
-			{
-				var copy = original.Copy();
-				copy.name = original.name + "(Clone)";
-				copy.destroyed = copy.dying = false;
-				return copy;
-			}
+			var src = (GameObject)original;
 			var map = new Dictionary<Object, Object>();
 			var root = CopyTree(src, map);
 			foreach (var pair in map)
@@ -75,7 +66,7 @@ namespace UnityEngine
 			root.transform.localPosition = position ?? src.transform.position;
 			root.transform.localRotation = position.HasValue ? rotation : src.transform.rotation;
 			Host.Wake(root);
-			return map[original];
+			return root;
 		}
 
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)

@@ -162,7 +162,7 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints { get; set; }
 	}
 
-	public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
+	public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance }
 
 	public struct NavMeshHit
 	{
@@ -196,7 +196,7 @@ namespace UnityEngine
 		public bool updatePosition { get; set; } = true;
 		public bool updateRotation { get; set; } = true;
 		public int walkableMask { get; set; } = -1;
-		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; }
 		public bool hasPath { get; private set; }
 		public Vector3 velocity { get; private set; }
 

@@ -6,7 +6,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 
 		public Material() { }
 		public Material(Material source)
@@ -14,23 +13,19 @@ namespace UnityEngine
 			name = source.name;
 			mainTexture = source.mainTexture;
 			colors = new Dictionary<string, Color>(source.colors);
-			offsets = new Dictionary<string, Vector2>(source.offsets);
 		}
 
 		public Texture mainTexture { get; set; }
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public void SetColor(string propertyName, Color color) => colors[propertyName] = color;
 		public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out var c) ? c : Color.white;
-		public void SetTextureOffset(string propertyName, Vector2 offset) => offsets[propertyName] = offset;
-		public Vector2 GetTextureOffset(string propertyName) => offsets.TryGetValue(propertyName, out var o) ? o : Vector2.zero;
-
-		internal override Object Copy() => new Material(this);
+		public void SetTextureOffset(string propertyName, Vector2 offset) { }
 	}
 
-	// As in Unity, reading material(s) gives this renderer its own copies of the shared materials.
+	// As in Unity, reading material(s) gives this renderer its own copy of the shared material.
 	public class Renderer : Component
 	{
-		Material[] shared = new Material[1];
+		Material shared;
 		bool own;
 
 		public bool enabled { get; set; } = true;
@@ -38,37 +33,24 @@ namespace UnityEngine
 
 		public Material sharedMaterial
 		{
-			get => shared.Length > 0 ? shared[0] : null;
-			set { shared = new[] { value }; own = false; }
-		}
-
-		public Material[] sharedMaterials
-		{
-			get => (Material[])shared.Clone();
-			set { shared = (Material[])value.Clone(); own = false; }
+			get => shared;
+			set { shared = value; own = false; }
 		}
 
 		public Material material
 		{
-			get { Own(); return shared[0]; }
+			get
+			{
+				if (!own) shared = shared == null ? new Material() : new Material(shared) { name = shared.name + " (Instance)" };
+				own = true;
+				return shared;
+			}
 			set => sharedMaterial = value;
 		}
 
-		public Material[] materials
-		{
-			get { Own(); return (Material[])shared.Clone(); }
-		}
+		public Material[] materials => new[] { material };
 
 		internal override void Cloned() => own = false;
-
-		void Own()
-		{
-			if (own) return;
-			own = true;
-			if (shared.Length == 0) shared = new Material[1];
-			for (int i = 0; i < shared.Length; i++)
-				shared[i] = shared[i] == null ? new Material() : new Material(shared[i]) { name = shared[i].name + " (Instance)" };
-		}
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -86,8 +68,6 @@ namespace UnityEngine
 		public int width { get; protected set; }
 		public int height { get; protected set; }
 	}
-
-	public class Texture2D : Texture { }
 
 	public class RenderTexture : Texture
 	{
