@@ -74,6 +74,15 @@ public class BossTests
 		return (before - Player.GetHealth()) / Ninja.armour;
 	}
 
+	/// <summary>The health the boss loses to a kunai ring thrown with it at the point.</summary>
+	static float Kunai(BasicBossControl boss, Vector3 at)
+	{
+		float before = Stats(boss).health;
+		Body(boss).position = at;
+		Scene.Tap(Vector3.up, 2);
+		return before - Stats(boss).health;
+	}
+
 	static void StepWhile(System.Func<bool> condition)
 	{
 		for (int i = 0; i < 300 && condition(); i++) Host.Step();
@@ -230,7 +239,7 @@ public class BossTests
 	}
 
 	[Fact]
-	public void ShizoRollsThroughTheNinjaIntoAWallIsStunnedThenSmashes()
+	public void ShizoRollsThroughTheNinjaIntoAWallIsStunnedAndEasierToHurtThenSmashes()
 	{
 		BasicBossControl boss = Fight("BOSS_SHIZO", 1);
 		BasicBossAttributes stats = Stats(boss);
@@ -240,7 +249,8 @@ public class BossTests
 		wall.GetComponent<BoxCollider>().size = new Vector3(10, 4, 2);
 		Hold(boss, Z(20), 0.5f);
 		Assert.Equal(State.Moving, stats.state);
-		Hold(boss, Z(10), 0.05f);
+		float healthy = Kunai(boss, Z(4));
+		Hold(boss, Z(10), 2.1f);
 		Hold(boss, Z(20), 0.5f);
 		Assert.Equal(State.Special, stats.state);
 		Assert.Equal(damage, Hurt(() => StepWhile(() => stats.state == State.Special)), 4);
@@ -248,6 +258,8 @@ public class BossTests
 		Assert.Equal(-3.5f, Body(boss).position.z, 3);
 		Assert.Equal(stats.CalcArmour(2), stats.armour);
 		float start = Time.time;
+		StepWhile(() => Player.GetState() == PlayerAttributes.PlayerState.Knockdown);
+		Assert.True(Kunai(boss, Body(boss).position) > healthy);
 		Assert.Equal(damage, Hurt(() => StepWhile(() => stats.state == State.EndSpecial)), 4);
 		Assert.InRange(Time.time - start, 4.2f, 4.4f);
 		Assert.Equal(Config("BOSS_SHIZO").armour, stats.armour);

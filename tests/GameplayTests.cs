@@ -204,6 +204,27 @@ public class GameplayTests
 	}
 
 	[Fact]
+	public void WandererChasesTheNinjaInFrontOfItButNotOneBehindIt()
+	{
+		Fresh();
+		GameplayScene.Load(Forest);
+		NavMeshAgent[] agents = new NavMeshAgent[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject wanderer = GameplayScene.Obj("Wanderer" + i, null, "Animation Rigidbody NavMeshAgent");
+			GameplayScene.Obj("Model", wanderer.transform, "MeshRenderer");
+			wanderer.transform.position = Near(0, 10);
+			wanderer.transform.rotation = Quaternion.LookRotation(i == 0 ? -Vector3.forward : Vector3.forward);
+			wanderer.AddComponent<EnemyWander>();
+			agents[i] = wanderer.GetComponent<NavMeshAgent>();
+		}
+		Host.Step();
+		Assert.Empty(Host.exceptions);
+		Assert.Equal(GameplayScene.PlayerAt, agents[0].destination);
+		Assert.NotEqual(GameplayScene.PlayerAt, agents[1].destination);
+	}
+
+	[Fact]
 	public void DamageIsScaledByArmourAndHeldOffByCooldownStateAndGodMode()
 	{
 		Fresh();

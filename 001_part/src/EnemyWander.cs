@@ -39,7 +39,7 @@ public class EnemyWander : MonoBehaviour
 	
 	void Start ()
 	{
-		target = StandardGameplayObjects.player.transform;
+		target = StandardGameplayObjects.playerPhysicsBody;
 		nvAgent = GetComponent<NavMeshAgent>();
 		// The range is stored squared so it can be compared with sqrMagnitude.
 		visionRange = range * range;
