@@ -3,7 +3,7 @@ using Xunit;
 
 public class MenuTests
 {
-	const string T = "LevelReadyUpButton", TEA = "STORE_OBJECT_TEA_1", GEISHA = "STORE_OBJECT_ATTACK_GEISHA_ATTACK";
+	const string T = "LevelReadyUpButton", TEA = "STORE_OBJECT_TEA_1", GEISHA = "STORE_OBJECT_ATTACK_GEISHA_ATTACK", FREE = "STORE_OBJECT_FREE_CASH";
 	GameObject planes, sound;
 	MenuSystemRayCast ray;
 	Store store;
@@ -41,7 +41,7 @@ public class MenuTests
 		Host.RunFor(1.1f);
 		Assert.Equal(500, P.koku);
 		Assert.Equal(0, P.inventory["STORE_OBJECT_RAMEN_0"].count);
-		Assert.Equal("INSUFFICIENT FUNDS!", GameObject.Find("ConfirmStorePlane/TitlePlaneText").GetComponent<TextMesh>().text);
+		Assert.Equal("INSUFFICIENT FUNDS!", Text("ConfirmStorePlane/TitlePlaneText"));
 		store.CheckStoreButtonsTouched("AcceptBuyItem");
 		Assert.Equal(Store.StoreCategories.PurchaseItem, store.currentCategorySelected);
 		Assert.False(ray.isSubPlaneSelected);
@@ -102,22 +102,66 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void GeishaHouseUnlocksWithGoldThenSellsForKoku()
+	public void GeishaHouseConfirmsAGoldUnlockAKokuBuyAndShortKoku()
 	{
 		Menu();
-		GeishaHouse g = Geisha();
+		Geisha();
 		Host.Step();
-		g.CheckGeishaButtonsTouched("BuyAttackGeisha");
-		g.CheckGeishaButtonsTouched("AcceptBuyGeisha");
-		Assert.Equal(0, P.gold);
-		Assert.Equal(500, P.koku);
-		Assert.False(g.unlockAttackOverlay.collider.enabled);
-		g.CheckGeishaButtonsTouched("BuyAttackGeisha");
-		g.CheckGeishaButtonsTouched("AcceptBuyGeisha");
+		string[] prices = { "5", "300", "300" };
+		GameObject accept = GameObject.Find("ConfirmGeishaPlane/AcceptBuyGeisha");
+		for (int i = 0; i < prices.Length; i++)
+		{
+			Scene.Tap(GameObject.Find(i == 0 ? "UnlockAttackGeisha" : "BuyAttackGeisha"));
+			Host.RunFor(1.1f);
+			Assert.Equal("ATTACK GEISHA", Text("ConfirmGeishaPlane/TitlePlaneText"));
+			Assert.Equal(prices[i], Text("ConfirmGeishaPlane/PricePlaneText"));
+			Scene.Tap(accept);
+			Host.RunFor(2.1f);
+		}
+		Assert.Equal("INSUFFICIENT FUNDS!", Text("ConfirmGeishaPlane/TitlePlaneText"));
 		PlayerProgress saved = Reload();
 		Assert.True(saved.inventory[GEISHA].unlocked);
 		Assert.Equal(2, saved.inventory[GEISHA].count);
+		Assert.Equal(0, saved.gold);
 		Assert.Equal(500 - 300, saved.koku);
+		Scene.Tap(accept);
+		Host.RunFor(2.1f);
+		Assert.False(accept.collider.enabled);
+		Assert.Equal("StorePlane", ray.currentOpenedPlane);
+		Assert.Equal(Store.StoreCategories.PurchaseItem, store.currentCategorySelected);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void FreeGoldOfferWallEndsTheStoreWaitAndGrantsNothing()
+	{
+		Menu();
+		Host.Step();
+		Scene.Tap(GameObject.Find("MoneyON"));
+		Scene.Tap(GameObject.Find(FREE));
+		Host.RunFor(2.6f);
+		Scene.Tap(GameObject.Find("FoodON"));
+		Assert.Equal(Store.StoreCategories.FoodItem, store.currentCategorySelected);
+		Assert.Equal(5, P.gold);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void MapShowsUnlockedArenasAndGlowsAtTheNewestLevel()
+	{
+		Scene.Fresh();
+		LevelButtons map = Scene.Make("Map").AddComponent<LevelButtons>();
+		string[] levels = GameConfig.GetInstance().campaignLevelOrder, arenas = { "ARENA_LEVEL_HARBOUR", "ARENA_LEVEL_FOREST", "ARENA_LEVEL_ROADWAY" };
+		map.campaignButtons = new[] { Scene.Button(levels[0]), Scene.Button(levels[1], 3) };
+		map.arenaButtons = System.Array.ConvertAll(arenas, a => Scene.Make(a));
+		foreach (GameObject b in map.arenaButtons)
+			b.SetActiveRecursively(false);
+		map.glowingEffect = Scene.Make("Glow");
+		P.GetCampaigns(levels[1]).unlocked = P.GetArenas(arenas[0]).unlocked = P.GetArenas(arenas[1]).unlocked = true;
+		Host.Step();
+		Assert.True(map.arenaButtons[0].active && map.arenaButtons[1].active);
+		Assert.False(map.arenaButtons[2].active);
+		Assert.Equal(new Vector3(3, 0, 20), map.glowingEffect.transform.position);
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -153,7 +197,7 @@ public class MenuTests
 		Scene.Tap(start);
 		Assert.False(P.GamePlayRun);
 		Assert.Equal(1, P.shadowPower);
-		Assert.StartsWith("INSUFFICIENT SHADOW", GameObject.Find("ConfirmShadowPowerCampaignPlane/ContentPlaneText").GetComponent<TextMesh>().text);
+		Assert.StartsWith("INSUFFICIENT SHADOW", Text("ConfirmShadowPowerCampaignPlane/ContentPlaneText"));
 		Scene.Tap(GameObject.Find("AcceptBuyShadowPower"));
 		Assert.Equal(GameConfig.SHADOW_POWER_NUMBER, P.shadowPower);
 		Assert.Equal(4, P.gold);
@@ -182,7 +226,7 @@ public class MenuTests
 		Host.Step();
 		Assert.Equal(5, P.shadowPower);
 		Assert.Equal(now - 10, P.shadowPowerTimer);
-		Assert.Equal("5", GameObject.Find("ShadowPowerLabel").GetComponent<TextMesh>().text);
+		Assert.Equal("5", Text("ShadowPowerLabel"));
 		P.shadowPowerTimer = now - 100 * info.refillSeconds;
 		Host.Step();
 		Assert.Equal(GameConfig.SHADOW_POWER_NUMBER, Reload().shadowPower);
@@ -194,6 +238,8 @@ public class MenuTests
 		Scene.Drop(typeof(PlayerProgress));
 		return P;
 	}
+
+	static string Text(string path) => GameObject.Find(path).GetComponent<TextMesh>().text;
 
 	static void Set(object o, string field, object value) => o.GetType().GetField(field).SetValue(o, value);
 
@@ -274,7 +320,8 @@ public class MenuTests
 		GameObject shadow = Plane("ConfirmShadowPowerCampaignPlane", T, -4, -3, "AcceptBuyShadowPower", "ContinueButton");
 		Label("ContinueText", shadow.transform);
 		Label("ContinueButtonText", shadow.transform);
-		foreach (string n in new[] { "ConfirmNinjaHideOutPlane", "ConfirmCampaignPlane", "ConfirmReadyUpPlane", "ConfirmGeishaPlane" })
+		Label("PricePlaneText", Plane("ConfirmGeishaPlane", "GeishaButton", 4, 3, "AcceptBuyGeisha").transform);
+		foreach (string n in new[] { "ConfirmNinjaHideOutPlane", "ConfirmCampaignPlane", "ConfirmReadyUpPlane" })
 			Plane(n, null, 0, 0);
 		ray = Scene.Make("MenuSystem").AddComponent<MenuSystemRayCast>();
 		ray.soundEffect = sound;
@@ -292,10 +339,10 @@ public class MenuTests
 			Set(store, groups[i] + "ItemButtons", group);
 			Set(store, categories[i].ToLower() + "CategoryButton", Btn(categories[i] + "ON", storePlane, "StoreButton", i * 1.5f - 6, -5));
 		}
-		string[] food = { "STORE_OBJECT_RAMEN_1", TEA, "STORE_OBJECT_RAMEN_0" };
-		for (int i = 0; i < food.Length; i++)
+		string[] items = { "STORE_OBJECT_RAMEN_1", TEA, "STORE_OBJECT_RAMEN_0", FREE };
+		for (int i = 0; i < items.Length; i++)
 		{
-			GameObject item = Btn(food[i], store.foodItemButtons.transform, "StoreButton", i * 1.5f - 6, 2);
+			GameObject item = Btn(items[i], (i < 3 ? store.foodItemButtons : store.purchaseItemButtons).transform, "StoreButton", i * 1.5f - 6, 2);
 			foreach (string n in new[] { "Title", "Detail", "Price" })
 				Label(n, item.transform);
 			Shown("SoldOutIcon", item.transform);
@@ -334,13 +381,17 @@ public class MenuTests
 		return h;
 	}
 
-	GeishaHouse Geisha()
+	/// <summary>The geisha house: per type an unlock overlay and a buy button in a column.</summary>
+	void Geisha()
 	{
 		GameObject go = Shown("GeishaHouse", Scene.Make("GeishaHideOutPlane", planes.transform).transform);
 		GeishaHouse g = go.AddComponent<GeishaHouse>();
+		float x = -3;
 		foreach (string n in new[] { "Decoy", "Attack", "Shadow" })
 		{
-			GameObject overlay = Btn("Unlock" + n + "Geisha", go.transform, "GeishaButton", 0, 0);
+			Btn("Buy" + n + "Geisha", go.transform, "GeishaButton", x, -2);
+			GameObject overlay = Btn("Unlock" + n + "Geisha", go.transform, "GeishaButton", x, 0);
+			x += 3;
 			overlay.AddComponent<Animation>();
 			Shown("GeishaGoldUnlockLabel", overlay.transform);
 			Shown("GoldSymbol", overlay.transform);
@@ -349,7 +400,6 @@ public class MenuTests
 		g.goldEffect = Effect("GeishaGold");
 		g.kokuEffect = Effect("GeishaKoku");
 		g.soundEffect = sound;
-		return g;
 	}
 
 	/// <summary>The stash under InventoryPlane: one item, two stash slots (free and locked), Ryu's plate, one ninja slot, Start, and what Start finds.</summary>

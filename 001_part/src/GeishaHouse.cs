@@ -163,6 +163,8 @@ public class GeishaHouse : MonoBehaviour
 					}
 					break;
 			}
+			if (menuRayCast.isSubPlaneSelected)
+				tweenSystem.DisplayPurchaseSubMenuPlane(CONFIRM_GEISHA_PLANE, geishaItem.name, geishaItem.description, PlayerProgress.GetInstance().inventory[purchaseGeisha].unlocked ? geishaItem.priceTier : geishaItem.goldUnlock, !PlayerProgress.GetInstance().inventory[purchaseGeisha].unlocked, false);
 		}
 		else
 		{
@@ -274,6 +276,7 @@ public class GeishaHouse : MonoBehaviour
 	/// </summary>
 	IEnumerator WaitAndActivateStore(float waitTime)
 	{
+		tweenSystem.CloseButtonPressed(CONFIRM_GEISHA_PLANE);
 		yield return new WaitForSeconds(waitTime);
 		tweenSystem.CloseButtonPressed("GeishaHideOutPlane");
 		menuRayCast.currentOpenedPlane = string.Empty;
@@ -286,7 +289,9 @@ public class GeishaHouse : MonoBehaviour
 	
 	IEnumerator WaitAndActivateInsufficient(float waitTime)
 	{
+		tweenSystem.CloseButtonPressed(CONFIRM_GEISHA_PLANE);
 		yield return new WaitForSeconds(waitTime);
+		tweenSystem.DisplayPurchaseSubMenuPlane(CONFIRM_GEISHA_PLANE, "INSUFFICIENT FUNDS!", "YOU CANNOT AFFORD THIS ITEM. EARN\nMORE KOKU AND GOLD BY KILLING\nZOMBIES OR VISIT THE STORE TO BUY MORE\nCASH. BUY MORE NOW? ", 0, false, true);
 		menuRayCast.isSubPlaneSelected = true;
 		isInsufficientFunds = true;
 		soundEffectSource.PlaySoundEffect(SoundEffect.MenuSoundEffects.NoCash);

@@ -26,6 +26,8 @@ public class LevelButtons : MonoBehaviour
 				campaignButtons[i].SetActiveRecursively(true);
 			}
 		}
+		UpdateArenaButtons();
+		GetLatestCampaignButton();
 	}
 	
 	// update campaign buttons

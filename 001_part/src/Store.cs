@@ -284,6 +284,7 @@ public class Store : MonoBehaviour {
 		/// </summary>
 		void ShowTapjoyOffers(){
 				TapjoyPlugin.ShowOffers();
+				EndPurchase();
 		}
 	
 		/// <summary>
