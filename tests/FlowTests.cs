@@ -7,15 +7,15 @@ using Xunit;
 
 public class FlowTests
 {
-	const string Harbour = "CAMPAIGN_LEVEL_HARBOUR", Cemetery = "CAMPAIGN_LEVEL_CEMETERY";
+	const string Harbour = "CAMPAIGN_LEVEL_HARBOUR", Cemetery = "CAMPAIGN_LEVEL_CEMETERY", Arena = "ARENA_LEVEL_FOREST";
 	static readonly string Load = GameConfig.LOAD_SCREEN, Menu = GameConfig.MAIN_MENU_SCREEN;
 
-	/// <summary>A fresh game with the load screen's scene; uploads go to the folder returned.</summary>
-	static string Fresh()
+	/// <summary>A fresh game with the load screen's scene; uploads go to the folder returned, or else fail at once.</summary>
+	static string Fresh(bool uploads = true)
 	{
 		string upload = Path.Combine(Scene.Fresh(), "upload");
 		Directory.CreateDirectory(upload);
-		Environment.SetEnvironmentVariable("UPLOAD_URL", new Uri(upload).AbsoluteUri);
+		Environment.SetEnvironmentVariable("UPLOAD_URL", uploads ? new Uri(upload).AbsoluteUri : null);
 		Scene.LoadScreen();
 		return upload;
 	}
@@ -178,12 +178,70 @@ public class FlowTests
 
 		Fresh();
 		Playing(Harbour, 0);
+		Exit();
+		Host.RunFor(15);
+		Assert.Equal(new[] { Load, Harbour + "_1" }, Host.loadedScenes);
+		Assert.Empty(Host.exceptions);
+	}
+
+	/// <summary>A sub-level's exit with the ninja already standing in it.</summary>
+	static void Exit()
+	{
 		GameObject exit = Scene.Make("Exit");
 		exit.AddComponent<BoxCollider>().isTrigger = true;
 		exit.AddComponent<LevelTrigger>();
 		Scene.Make("Ninja", null, "Player").AddComponent<BoxCollider>();
-		Host.RunFor(15);
-		Assert.Equal(new[] { Load, Harbour + "_1" }, Host.loadedScenes);
+	}
+
+	[Fact]
+	public void WinningTheGardenAndTheCastleThroughTheirExitsUnlocksTheGardensAndTheSuperArenaOnly()
+	{
+		Fresh(false);
+		foreach (string level in new[] { "CAMPAIGN_LEVEL_GARDEN", "CAMPAIGN_LEVEL_CASTLE" })
+		{
+			for (int n = 0; n < 3; n++) Host.RegisterScene(level + "_" + n, Exit);
+			Playing(level, -1);
+			Application.LoadLevel(Load);
+			Host.RunFor(60);
+			Assert.Equal(Menu, Host.loadedScenes.Last());
+		}
+		PlayerProgress progress = PlayerProgress.GetInstance();
+		Assert.Equal(GameConfig.GetInstance().arenaLevels.Keys, progress.arenas.Keys);
+		Assert.Equal(new[] { GameConfig.ARENA_LEVEL_GARDENS, GameConfig.ARENA_LEVEL_SUPERARENA }, progress.arenas.Keys.Where(a => progress.arenas[a].unlocked));
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void AFailedRunGoesUpWithItsOutcomeOnTheWayToTheMenu()
+	{
+		string upload = Fresh();
+		PlayerProgress progress = Playing(Harbour, -1);
+		LoadScreenUpload();
+		Host.RunFor(10);
+		LevelTrigger.TriggerGameplayOver(false, true, true);
+		LoadScreenUpload();
+		string json = File.ReadAllText(Path.Combine(upload, progress.uniqueID + "_" + progress.uploadTimestamp + ".json"));
+		Assert.Contains("\"name\":\"" + Harbour + "\"", json);
+		Assert.Contains("\"success\":false", json);
+	}
+
+	[Fact]
+	public void AnArenaRunKeepsItsKillsAsTheBoardsHighscoreOnlyWhenHigherAndThePanelShowsIt()
+	{
+		Fresh(false);
+		foreach (int kills in new[] { 7, 3 })
+		{
+			Playing(Arena, -1);
+			Application.LoadLevel(Load);
+			Host.RunFor(15);
+			PlayerProgress.GetInstance().SetKillCount(kills);
+			LevelTrigger.TriggerGameplayOver(false, true, true);
+			Host.RunFor(15);
+		}
+		Scene.Drop(typeof(PlayerProgress));
+		Assert.Equal(7, PlayerProgress.GetInstance().GetLocalHighscore(Arena));
+		Assert.True(PlayerProgress.GetInstance().localHighscore[GameConfig.GetInstance().GetLeaderboardID(Arena)].Dirty);
+		Assert.Equal("7", Scene.Label(Scene.ArenaPanel(Arena), "PlayerHighscoreLabel"));
 		Assert.Empty(Host.exceptions);
 	}
 }

@@ -57,15 +57,10 @@ public class PlatformTests
 		Assert.True(high.Dirty);
 		Assert.Null(gc.Leaderboard);
 
-		GameObject panel = Scene.Make("ArenaPanel");
-		foreach (string label in new[] { "TitleLabel", "ARENA_LEVEL", "Description", "FirstPlaceLabel", "FirstPlaceStaticLabel", "PlayerRankLabel", "PlayerHighscoreLabel", "GameCenterLabel" })
-			Scene.Make(label, panel.transform).AddComponent<TextMesh>().gameObject.AddComponent<MeshRenderer>();
-		panel.AddComponent<ArenaLevel>().SetInformation(arena);
-		Assert.Equal("12,345", Label(panel, "PlayerHighscoreLabel"));
-		Assert.Equal("COMING SOON", Label(panel, "FirstPlaceLabel"));
+		GameObject panel = Scene.ArenaPanel(arena);
+		Assert.Equal("12,345", Scene.Label(panel, "PlayerHighscoreLabel"));
+		Assert.Equal("COMING SOON", Scene.Label(panel, "FirstPlaceLabel"));
 	}
-
-	static string Label(GameObject panel, string name) => panel.transform.FindInChildren(name).GetComponent<TextMesh>().text;
 
 	[Fact]
 	public void ButtonEffectSceneAnimatesTheShownCharacterAndSwitchesInTurn()

@@ -63,6 +63,18 @@ public static class Scene
 		});
 	}
 
+	/// <summary>The arena panel with the labels ArenaLevel fills, showing the arena.</summary>
+	public static GameObject ArenaPanel(string arena)
+	{
+		GameObject panel = Make("ArenaPanel");
+		foreach (string label in new[] { "TitleLabel", "ARENA_LEVEL", "Description", "FirstPlaceLabel", "FirstPlaceStaticLabel", "PlayerRankLabel", "PlayerHighscoreLabel", "GameCenterLabel" })
+			Make(label, panel.transform).AddComponent<TextMesh>().gameObject.AddComponent<MeshRenderer>();
+		panel.AddComponent<ArenaLevel>().SetInformation(arena);
+		return panel;
+	}
+
+	public static string Label(GameObject panel, string name) => panel.transform.FindInChildren(name).GetComponent<TextMesh>().text;
+
 	public static Vector2 ScreenPoint(Vector3 world, Camera cam = null)
 	{
 		Vector3 v = (cam ?? Camera.main).WorldToViewportPoint(world);

@@ -56,7 +56,8 @@ public class LevelTrigger : MonoBehaviour
 
 	/// <summary>
 	/// Ends the run and goes on through the load screen. A won campaign level is credited with the
-	/// currency collected, its reward once per difficulty, and unlocks the next level and its arena.
+	/// currency collected, its reward once per difficulty, and unlocks the next level and its arena,
+	/// if the data holds one. An arena run keeps its kills as its board's local high score.
 	/// </summary>
 	public static void TriggerGameplayOver(bool success, bool displayScore, bool died)
 	{
@@ -66,10 +67,21 @@ public class LevelTrigger : MonoBehaviour
 		progress.ClearDisplayScore();
 		stat.displayScore = displayScore;
 		SaveSubLevel(progress);
+		// The run went up at its start; the upload on the way to the menu sends it again, finished.
+		progress.lastPlayHistoryUploadLength = System.Math.Min(progress.lastPlayHistoryUploadLength, progress.playHistory.Count - 1);
 		string level = progress.currentLevelName;
 		if (level == GameConfig.TUTORIAL_GAMEPLAY_SCREEN)
 		{
 			progress.neverRunBefore = false;
+		}
+		else if (level.Contains(GameConfig.ARENA_LEVEL_TAG))
+		{
+			string board = GameConfig.GetInstance().GetLeaderboardID(level);
+			// GetLocalHighscore makes the board's entry when it has none.
+			progress.GetLocalHighscore(level);
+			PlayerProgress.Highscore highscore = progress.localHighscore[board];
+			highscore.Score = stat.zombiesKilled;
+			GameCenterSingleton.Instance.ReportScore(highscore.Score, board, delegate(bool sent, string id) { if (sent) { highscore.Dirty = false; } });
 		}
 		else if (success)
 		{
@@ -93,7 +105,11 @@ public class LevelTrigger : MonoBehaviour
 			{
 				progress.GetCampaigns(nextLevel).unlocked = true;
 			}
-			progress.GetArenas(config.GetCurrentArenaLevel(level)).unlocked = true;
+			string arena = level == GameConfig.CAMPAIGN_LEVEL_GARDEN ? GameConfig.ARENA_LEVEL_GARDENS : nextLevel == null ? GameConfig.ARENA_LEVEL_SUPERARENA : config.GetCurrentArenaLevel(level);
+			if (config.arenaLevels.ContainsKey(arena))
+			{
+				progress.GetArenas(arena).unlocked = true;
+			}
 		}
 		PlayerProgress.SaveInstance();
 		FadeToLoadScreen(false);
