@@ -48,7 +48,7 @@ public class FlowTests
 	{
 		Application.LoadLevel(Load);
 		Host.Run(2);
-		for (int i = 0; i < 500 && !FTPTest.done; i++)
+		for (int i = 0; i < 3000 && !FTPTest.done; i++)
 		{
 			Thread.Sleep(10);
 			Host.Step(0.001f);

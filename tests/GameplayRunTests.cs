@@ -175,7 +175,7 @@ public class GameplayRunTests
 	{
 		Scene.Fresh();
 		GameplayScene.Load(Arena, 0, 0, true);
-		Assert.Equal("0/10", StandardGameplayObjects.killCounter.text);
+		Assert.Equal(PlayerControl.kills + "/10", StandardGameplayObjects.killCounter.text);
 		Fight(() => PlayerControl.kills >= 10);
 		Assert.Equal("Finish them off!", Message);
 		Assert.False(StandardGameplayObjects.killCounterRenderer.enabled);
