@@ -100,6 +100,9 @@ public class BossTests
 		Scene.Drag(start, start + Z(-3), start + Z(-6), start + Z(-9));
 		Host.RunFor(1);
 		Assert.False(zombie.IsAlive());
+		zombie.TakeDamage(1, 1, Vector3.forward, CharacterControl.DamageType.KUNAI);
+		zombie.TakeDamage(1, CharacterControl.DamageType.SHURIKEN, true);
+		Assert.Equal(0, GameplayScene.Stat(GameConfig.SPECIAL_STAT_KUNAI_KILLS) + GameplayScene.Stat(GameConfig.SPECIAL_STAT_SHURIKEN_KILLS));
 		Assert.Equal("1/" + StandardGameplayObjects.nonBossCount, StandardGameplayObjects.killCounter.text);
 		Host.RunFor(7);
 		Assert.False(zombie.gameObject.active);
@@ -122,6 +125,7 @@ public class BossTests
 		Assert.Equal(State.Idle, Stats(boss).state);
 		Assert.Null(GameObject.Find("BossHealthBar"));
 		Host.RunFor(5);
+		Assert.Equal(new Vector3(0, 20, -15), StandardGameplayObjects.mainCamera.transform.localPosition);
 		Assert.Equal(State.Moving, Stats(boss).state);
 		Assert.NotNull(GameObject.Find("BossHealthBar"));
 		Assert.Equal(PlayerAttributes.PlayerState.Idle, Player.GetState());
@@ -155,6 +159,8 @@ public class BossTests
 			Assert.False(boss.IsAlive());
 			Assert.False(Body(boss).gameObject.active);
 			Assert.Equal(1, PlayerControl.kills);
+			boss.TakeDamage(1, 1, Vector3.forward, CharacterControl.DamageType.KUNAI);
+			boss.TakeDamage(1, CharacterControl.DamageType.KUNAI, true);
 			Assert.Equal(1, GameplayScene.Stat(GameConfig.SPECIAL_STAT_KUNAI_KILLS));
 			Host.RunFor(3);
 			Assert.Equal(key == "BOSS_DAIMYO", PlayerProgress.GetInstance().GetCampaigns(GameConfig.CAMPAIGN_LEVEL_TAG + Levels[key]).completed[0]);

@@ -125,6 +125,8 @@ public class FlowTests
 		LevelStat stat = PlayerProgress.GetInstance().playHistory.Peek();
 		Assert.True(stat.success && stat.name == Harbour && stat.subLevelStats[0].played);
 		Assert.Equal(Cemetery + "_2", LoadScreenAfter(Cemetery, 0));
+		stat = PlayerProgress.GetInstance().playHistory.Peek();
+		Assert.True(stat.subLevelStats[0].timestampFinish > 0 && stat.subLevelStats[2].timestampFinish == 0);
 		Assert.Equal(Cemetery + "_1", LoadScreenAfter(Cemetery, 0, 2));
 		Assert.Equal(Menu, LoadScreenAfter(Harbour, 2));
 		Assert.Equal(Menu, LoadScreenAfter(Harbour, 0, 0, false));

@@ -177,7 +177,7 @@ public class GameplayTests
 	[Fact]
 	public void GeishaCompanionsAttackDecoyAndExplode()
 	{
-		Fresh("STORE_OBJECT_ATTACK_GEISHA_ATTACK", "STORE_OBJECT_ATTACK_GEISHA_DECOY", "STORE_OBJECT_ATTACK_GEISHA_SHADOW");
+		Fresh("STORE_OBJECT_ATTACK_GEISHA_ATTACK", "STORE_OBJECT_ATTACK_GEISHA_DECOY", "STORE_OBJECT_ATTACK_GEISHA_SHADOW", "STORE_OBJECT_ATTACK_GEISHA_DECOY_1");
 		PlayerControl player = GameplayScene.Load(Forest, 0, 1);
 		GameplayScene.Enemy(Near(8, 6));
 		GameplayScene.TapHud(GameConfig.INVENTORY_SLOT_TAG + 0);
@@ -200,6 +200,12 @@ public class GameplayTests
 		Host.RunFor(12f);
 		Assert.Equal(1, GameplayScene.Stat(GameConfig.SPECIAL_STAT_SHADOW_GEISHA_KILLS));
 		Assert.Equal(3, GameplayScene.Stat(GameConfig.SPECIAL_STAT_GEISHAS_USED));
+
+		Vector3 at = GameplayScene.PlayerAt;
+		GameplayScene.TapHud(GameConfig.INVENTORY_SLOT_TAG + 3);
+		Scene.Tap(Near(0, 5));
+		Host.RunFor(1f);
+		Assert.True(GameplayScene.PlayerAt.z > at.z + 3);
 		Assert.Empty(Host.exceptions);
 	}
 

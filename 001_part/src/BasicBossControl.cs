@@ -176,6 +176,8 @@ public class BasicBossControl : CharacterControl
 	/// </summary>
 	public override void TakeDamage(float damage, DamageType damageType, bool ignoreCooldown = false)
 	{
+		// A boss already at zero health has had its kill counted.
+		if(attributes.health <= 0) return;
 		if((attributes.remainingCooldown <= 0 || ignoreCooldown) && attributes.state != BasicBossAttributes.BasicBossState.Special)
 		{
 			attributes.health = Mathf.Clamp(attributes.health - damage * attributes.armour, 0, attributes.maxHealth);
@@ -197,11 +199,13 @@ public class BasicBossControl : CharacterControl
 	}
 
 	/// <summary>
-	/// Knockback hit: always lands and restarts the cooldown; the push is named "knockback" so
+	/// Knockback hit: always lands on a living boss and restarts the cooldown; the push is named "knockback" so
 	/// specials and Despawn can stop it, and Retarget resumes the chase when it ends.
 	/// </summary>
 	public override void TakeDamage(float damage, float distance, Vector3 direction, DamageType damageType)
 	{
+		// A boss already at zero health has had its kill counted.
+		if(attributes.health <= 0) return;
 		attributes.health = Mathf.Clamp(attributes.health - damage * attributes.armour, 0, attributes.maxHealth);
 		attributes.remainingCooldown = attributes.takeDamageCooldown;
 

@@ -274,6 +274,8 @@ public class CastleBossControl : BasicBossControl
 		float damage,
 		CharacterControl.DamageType damageType,
 		bool ignoreCooldown=false){
+		// A boss already at zero health has had its kill counted.
+		if(attributes.health <= 0) return;
 		if(attributes.remainingCooldown <= 0 || ignoreCooldown){
 			// Hits during a dash are ignored entirely, with no health loss and no sound.
 			if(attributes.state != BasicBossAttributes.BasicBossState.Special){
@@ -307,10 +309,12 @@ public class CastleBossControl : BasicBossControl
 	}
 	
 	/// <summary>
-	/// Knockback overload: no cooldown or Special-state check, so it always applies damage and
+	/// Knockback overload: no cooldown or Special-state check, so it always applies damage to a living boss and
 	/// resets the immunity window.
 	/// </summary>
 	public override void TakeDamage(float damage, float distance, Vector3 direction, CharacterControl.DamageType damageType){
+		// A boss already at zero health has had its kill counted.
+		if(attributes.health <= 0) return;
 		attributes.health -= damage * attributes.armour;
 		attributes.health = Mathf.Clamp(attributes.health, 0, attributes.maxHealth);
 		attributes.remainingCooldown = attributes.takeDamageCooldown;

@@ -159,7 +159,7 @@ public class EnemyControl : CharacterControl
         {
             // Values outside -1.5 to 2.5 on either viewport axis count as far off-screen. For
             // example, x = 2.1 gives 1.6 > 1.5 and despawns the enemy.
-            if (Mathf.Abs(worldtoview.x) - 0.5f > 1.5f || Mathf.Abs(worldtoview.y) - 0.5f > 1.5f)
+            if (Mathf.Abs(worldtoview.x - 0.5f) > 1.5f || Mathf.Abs(worldtoview.y - 0.5f) > 1.5f)
             {
                 // Dead enemies despawn through the death coroutine and paused ones must stay in
                 // place, so both are skipped here.
@@ -367,7 +367,7 @@ public class EnemyControl : CharacterControl
 	{
 		// ignoreCooldown hits always land and do not restart the cooldown, so they cannot block
 		// the next regular hit.
-		if(attributes.remainingCooldown <= 0f || ignoreCooldown)
+		if((attributes.remainingCooldown <= 0f || ignoreCooldown) && attributes.health > 0f)
 		{			
 			// armour multiplies damage: 0.5 halves it and 1 takes it in full.
 			attributes.health -= damage * attributes.armour;
@@ -417,6 +417,8 @@ public class EnemyControl : CharacterControl
 	/// </summary>
 	public override void TakeDamage(float damage, float distance, Vector3 direction, DamageType damageType)
 	{
+		// An enemy already at zero health has had its kill counted.
+		if(attributes.health <= 0f) return;
 		attributes.health -= damage * attributes.armour;
 		attributes.remainingCooldown = attributes.takeDamageCooldown;
 
@@ -555,6 +557,8 @@ public class EnemyControl : CharacterControl
 #region pause and unpause
 	public override void Pause()
 	{
+		// A dead enemy keeps its Dead state, so its death runs only once.
+		if(!IsAlive()) return;
 		// Stop any creeping damage states
 		StopCoroutine("DamageCycle");
 
@@ -571,6 +575,7 @@ public class EnemyControl : CharacterControl
 	
 	public override void Unpause()
 	{		
+		if(!IsAlive()) return;
 		// That's the control logic
 		attributes.state = EnemyAttributes.EnemyState.Moving;
 		

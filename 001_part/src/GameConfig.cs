@@ -365,7 +365,7 @@ public class GameConfig {
 
         if (instance == null) {
             try {
-                instance = FileUtility.ReadEncrypted<GameConfig>(FileUtility.FileType.GameConfig, true);
+                instance = FileUtility.ReadEncrypted<GameConfig>(FileUtility.FileType.GameConfig, false);
             } catch {
                 Debug.Log("Other exception caught. Loading internal GameConfig file.");
 

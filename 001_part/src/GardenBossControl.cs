@@ -205,6 +205,8 @@ public class GardenBossControl : BasicBossControl
 		float damage,
 		CharacterControl.DamageType damageType,
 		bool ignoreCooldown=false){
+		// A boss already at zero health has had its kill counted.
+		if(attributes.health <= 0) return;
 		if(attributes.remainingCooldown <= 0 || ignoreCooldown){
 			if(attributes.state != BasicBossAttributes.BasicBossState.Special){
 				
@@ -233,6 +235,8 @@ public class GardenBossControl : BasicBossControl
 	}
 	
 	public override void TakeDamage(float damage, float distance, Vector3 direction, CharacterControl.DamageType damageType){
+		// A boss already at zero health has had its kill counted.
+		if(attributes.health <= 0) return;
 		attributes.health -= damage * attributes.armour;
 		attributes.health = Mathf.Clamp(attributes.health, 0, attributes.maxHealth);
 		attributes.remainingCooldown = attributes.takeDamageCooldown;

@@ -116,6 +116,9 @@ public class GeishaControl : CharacterControl
     {
         if (attributes.health <= 0)
         {
+            // A companion with no timed expiry despawns once it dies.
+            if (expireTime == System.Single.MaxValue)
+                expireTime = Time.time;
             attributes.state = GeishaAttributes.GeishaState.Dead;
         }
 

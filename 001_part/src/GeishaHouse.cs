@@ -236,7 +236,7 @@ public class GeishaHouse : MonoBehaviour
 						{
 							// The popup stays selected. After one second, the next Accept is
 							// routed to the store.
-							StartCoroutine("WaitAndActivateInsufficient", 1);
+							StartCoroutine("WaitAndActivateInsufficient", 1.0f);
 						}
 					}
 					else

@@ -108,6 +108,9 @@ public class Inventory : MonoBehaviour {
 		store = FindObjectOfType(typeof(Store)) as Store;
 		soundEffectSource = soundEffect.GetComponent<SoundEffect>();
 		
+		hand = GameObject.Find ("HandContainer");
+		handRice = GameObject.Find ("HandContainer/Rice");
+		handModel = GameObject.Find ("HandContainer/NinjaHand");
 		hand.SetActiveRecursively(false);
 		speechBubble = GameObject.Find ("InventoryContent/ShinjiTutorialOverlay");
 		continueText = GameObject.Find ("InventoryContent/ShinjiTutorialOverlay/ContinueText").GetComponent<TextMesh>();
@@ -334,6 +337,7 @@ public class Inventory : MonoBehaviour {
 	{
 		//Per User
 		slotStatus = PlayerProgress.GetInstance().itemSlots[slot.name];
+		slot.collider.enabled = true;
 		
 		// The slot mesh acts as a lock cover, so it is drawn only while the slot is still locked.
 		if (slotStatus.unlocked == true)
@@ -715,7 +719,7 @@ public class Inventory : MonoBehaviour {
 					{
 						// Started by name with a one second wait before the insufficient-funds
 						// pop-up appears.
-						StartCoroutine("WaitAndActivateInsufficient", 1);
+						StartCoroutine("WaitAndActivateInsufficient", 1f);
 					}
 				}
 				

@@ -34,6 +34,7 @@ public class LoadScreenControl:MonoBehaviour
 			// Must be read before GetNextLevel, which increments the number; -1 marks a run that
 			// has not yet entered any sub-level.
 			bool firstLevelStart = progress.currentLevelNumber == -1;
+			int playedLevelNumber = progress.currentLevelNumber;
 			GetNextLevel();
 			
 			if (firstLevelStart)
@@ -67,7 +68,7 @@ public class LoadScreenControl:MonoBehaviour
 			}
 			else
 			{
-				progress.playHistory.Peek().subLevelStats[progress.playHistory.Peek().subLevelStats.Length - 1].timestampFinish = Time.time;
+				progress.playHistory.Peek().subLevelStats[playedLevelNumber].timestampFinish = Time.time;
 			}
 			
 			// A failed run always returns to the menu, overriding whatever GetNextLevel picked.

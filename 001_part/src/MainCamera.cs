@@ -59,8 +59,8 @@ public class MainCamera : MonoBehaviour {
 			break;
 		}
 
-		// Shaking is skipped while paused. The camera offset is not restored here, so the final
-		// random offset stays in place.
+		// Shaking is skipped while paused. Once the shake is over the camera goes back to where
+		// it stood.
 		if (Time.time < shakeTimeEnd && Time.timeScale != 0) {
 			mainCamera.transform.localPosition = originalCamPos + Random.insideUnitSphere * shakeIntensity;
 			// With a decay of 0.2 per second, an intensity of 2 barely falls during a 0.5 second
@@ -68,13 +68,18 @@ public class MainCamera : MonoBehaviour {
 			shakeIntensity -= Time.deltaTime * shakeDecay;
 
 			if(shakeIntensity <= 0.0f)
-				shakeTimeEnd = 0.0f;
+				shakeTimeEnd = Time.time;
 
+		} else if (shakeTimeEnd != 0.0f && Time.time >= shakeTimeEnd) {
+			mainCamera.transform.localPosition = originalCamPos;
+			shakeTimeEnd = 0.0f;
 		}
 	}
 
 	public void ShakeCamera(float intensity, float duration) {
-		originalCamPos = mainCamera.transform.localPosition;
+		// A shake started during another keeps the resting position as its origin.
+		if (shakeTimeEnd == 0.0f)
+			originalCamPos = mainCamera.transform.localPosition;
 		shakeIntensity = intensity;
 		shakeTimeEnd = Time.time + duration;
 	}

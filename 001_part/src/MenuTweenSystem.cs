@@ -529,10 +529,10 @@ public class MenuTweenSystem : MonoBehaviour
 
 
                 //Increase the wall's distance to bypass the stretch.
-                leftWall.transform.position = new Vector3(leftWall.transform.position.x + 259, leftWall.transform.position.y, leftWall.transform.position.z);
+                leftWall.transform.position = new Vector3(leftWall.transform.position.x - 259, leftWall.transform.position.y, leftWall.transform.position.z);
                 // The same 259 and 316 offsets as the opening wall tween, moved here instantly, so
                 // a later close that moves the walls back by these amounts stays balanced.
-                rightWall.transform.position = new Vector3(rightWall.transform.position.x - 316, rightWall.transform.position.y, rightWall.transform.position.z);
+                rightWall.transform.position = new Vector3(rightWall.transform.position.x + 316, rightWall.transform.position.y, rightWall.transform.position.z);
 
                 submenu.localScale = new Vector3(scaleFactorWidth, scaleFactorHeight, scaleFactorDepth);
             }
@@ -665,17 +665,18 @@ public class MenuTweenSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// The camera tween sets isSelectTweenFinished rather than isCameraTweenFinished, so selection
-    /// and camera moves share one flag.
+    /// The camera tween sets isCameraTweenFinished, and isSelectTweenFinished as well.
     /// </summary>
     private void CameratItweenIsNotFinished()
     {
         isSelectTweenFinished = false;
+        isCameraTweenFinished = false;
     }
 
     private void CameraItweenIsFinished()
     {
         isSelectTweenFinished = true;
+        isCameraTweenFinished = true;
         // The plane opens only after the camera arrives, and then the overlay sound plays.
         DisplayMenuPlane(selectMenuPlane);
         soundEffectSource.PlaySoundEffect(SoundEffect.MenuSoundEffects.OverlayOpenned);
@@ -684,5 +685,6 @@ public class MenuTweenSystem : MonoBehaviour
     private void CameraItweenIsFinishedWithNoPlane()
     {
         isSelectTweenFinished = true;
+        isCameraTweenFinished = true;
     }
 }

@@ -1151,6 +1151,7 @@ public class PlayerControl : CharacterControl
 					currentGeisha.GetComponent<GeishaControl>().Reset();
                     currentGeisha.GetComponent<GeishaControl>().Activate();
                 }catch{
+                    attributes.geishaState=PlayerAttributes.GeishaState.Inactive;
                     Debug.Log("Error: No geishas available to activate");
                 }                
             }            

@@ -921,7 +921,7 @@ public class ReadyUp : MonoBehaviour
                 else {
                     hand.SetActiveRecursively(false);
                     // The coroutine is started by name and takes 1 as its wait time in seconds.
-                    StartCoroutine("WaitAndActivateInsufficientFunds", 1);
+                    StartCoroutine("WaitAndActivateInsufficientFunds", 1f);
                 }
             }
             else if (name.Contains("CancelBuyShadowPower")) {
@@ -981,7 +981,7 @@ public class ReadyUp : MonoBehaviour
                     else {
                         // Neither currency branch matched, so the stash plane is swapped for the
                         // insufficient-funds prompt.
-                        StartCoroutine("WaitAndActivateInsufficient", 1);
+                        StartCoroutine("WaitAndActivateInsufficient", 1f);
                     }
                 }
                 else {
@@ -996,7 +996,7 @@ public class ReadyUp : MonoBehaviour
             }
             // Does not enough gold
             else if (hit.transform.name == "AcceptBuyGold") {
-                StartCoroutine("WaitAndActivateStore", 1);
+                StartCoroutine("WaitAndActivateStore", 1f);
             }
             // Cancel the buy gold option
             else if (hit.transform.name == "CancelBuyGold") {

@@ -72,6 +72,8 @@ public class ShizoBossControl : BasicBossControl {
 	}
 
 	public override void TakeDamage(float damage, CharacterControl.DamageType damageType, bool ignoreCooldown = false){
+		// A boss already at zero health has had its kill counted.
+		if(attributes.health <= 0) return;
 		if (attributes.remainingCooldown <= 0 || ignoreCooldown) {
 			// While rolling the boss takes no damage at all.
 			if (attributes.state != BasicBossAttributes.BasicBossState.Special) {
@@ -96,6 +98,8 @@ public class ShizoBossControl : BasicBossControl {
 	}
 
 	public override void TakeDamage(float damage, float distance, Vector3 direction, CharacterControl.DamageType damageType) {
+		// A boss already at zero health has had its kill counted.
+		if(attributes.health <= 0) return;
 		if (attributes.state != BasicBossAttributes.BasicBossState.Special) {
 			attributes.health -= damage * attributes.armour;
 			attributes.health = Mathf.Clamp (attributes.health, 0.0f, attributes.maxHealth);

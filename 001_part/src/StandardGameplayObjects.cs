@@ -462,6 +462,7 @@ public class StandardGameplayObjects : MonoBehaviour {
 			GameObject returnObject = null;
 			if(characterType.Contains(GameConfig.GEISHA_TAG)) {
 				returnObject = Instantiate(ResourceLoader.Load("Geishas/GeishaShell"), spawnPoint, Quaternion.identity) as GameObject;
+				returnObject.GetComponent<GeishaControl>().SetConfig(characterType);
 			}
 			else if(characterType.Contains(GameConfig.ENEMY_TYPE_TAG)) {
 				returnObject = Instantiate(ResourceLoader.Load("Enemies/EnemyShell"), spawnPoint, Quaternion.identity) as GameObject;

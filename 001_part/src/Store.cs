@@ -258,7 +258,7 @@ public class Store : MonoBehaviour {
 										// name. The argument 1 is the delay in seconds between
 										// closing the confirm plane and opening the
 										// insufficient-funds plane.
-										StartCoroutine("WaitAndActivateInsufficient",1);
+										StartCoroutine("WaitAndActivateInsufficient",1f);
 								}
 				}
 				else{

@@ -137,6 +137,12 @@ namespace UnityEngine
 			}
 			if (m == null) return null;
 			var ps = m.GetParameters();
+			// As in Unity, a message's argument must already be of the parameter's type: no conversion.
+			if (hasArg && arg != null && ps.Length > 0 && !ps[0].ParameterType.IsInstanceOfType(arg))
+			{
+				Report(new ArgumentException("Failed to call function " + name + " of class " + c.GetType().Name));
+				return null;
+			}
 			var args = new object[ps.Length];
 			for (int i = 0; i < ps.Length; i++)
 				args[i] = i == 0 && hasArg ? arg : ps[i].HasDefaultValue ? ps[i].DefaultValue
