@@ -545,7 +545,7 @@ public class ReadyUp : MonoBehaviour
                 if (selectedItemSlot.collider.bounds.Contains(slot.transform.position)) {
                     print("item that is about to be loaded: " + name);
                     print("Check unlock slot: " + CheckSlotUnlock(slot.name));
-                    print("Check duplicate: " + CheckItemDuplicateAllowed(selectedItemSlot.name));
+                    print("Check duplicate: " + (CheckSlotUnlock(slot.name) && CheckItemDuplicateAllowed(selectedItemSlot.name)));
                     // CheckItemDuplicateAllowed can open the duplicate popup as a side effect, so
                     // its place in the && matters: it runs only for an unlocked, free slot.
                     if (CheckSlotUnlock(slot.name) && CheckItemDuplicateAllowed(selectedItemSlot.name)) {
@@ -561,6 +561,7 @@ public class ReadyUp : MonoBehaviour
                         itemStatus = PlayerProgress.GetInstance().inventory[selectedItemSlot.name];
                         // Increment counter
                         itemStatus.count++;
+                        selectedItemSlot = null;
                         PlayerProgress.SaveInstance();
                     }
                     break;
@@ -1120,6 +1121,7 @@ public class ReadyUp : MonoBehaviour
     private void CheckSlotTouched(string stashSlotName) {
         // Pick the new stash slot item back
         selectedItemSlot = itemInsideSlotList[stashSlotName];
+        itemInsideSlotList.Remove(stashSlotName);
         
         // Start dragging item to the user's cursor
         selectedItemSlot.transform.position = new Vector3(selectedItemSlot.transform.position.x, selectedItemSlot.transform.position.y, selectedItemSlot.transform.position.z - 5f);
@@ -1282,10 +1284,10 @@ public class ReadyUp : MonoBehaviour
     private IEnumerator PressSeq() {
         while (true) {
             handModel.animation.Play("Press");
-            // Each press and release holds for the clip's current time plus a pause.
-            yield return new WaitForSeconds(handModel.animation["Press"].time + 0.5f);
+            // Each press and release holds for the clip's length plus a pause.
+            yield return new WaitForSeconds(handModel.animation["Press"].length + 0.5f);
             handModel.animation.CrossFade("Release");
-            yield return new WaitForSeconds(handModel.animation["Release"].time + 1f);
+            yield return new WaitForSeconds(handModel.animation["Release"].length + 1f);
         }
     }
     
