@@ -269,6 +269,11 @@ public class BossTests
 		Assert.Equal(damage, Hurt(() => StepWhile(() => stats.state == State.EndSpecial)), 4);
 		Assert.InRange(Time.time - start, 4.2f, 4.4f);
 		Assert.Equal(Config("BOSS_SHIZO").armour, stats.armour);
+		wall.active = false;
+		Hold(boss, Z(10), 2.1f);
+		Hold(boss, Z(20), 0.5f);
+		Host.RunFor(1.5f);
+		Assert.Equal(State.Moving, stats.state);
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -126,7 +126,7 @@ public class GameplayTests
 	[Fact]
 	public void HudSlotItemsRestoreTheNinjaAndCountDownTheirUses()
 	{
-		PlayerProgress progress = Fresh("STORE_OBJECT_TEA_2", "STORE_OBJECT_RICE_1", GameConfig.STORE_OBJECT_RAMEN_0);
+		PlayerProgress progress = Fresh("STORE_OBJECT_TEA_2", "STORE_OBJECT_RICE_1", GameConfig.STORE_OBJECT_RAMEN_0, GameConfig.STORE_OBJECT_RAMEN_0);
 		PlayerControl player = GameplayScene.Load(Forest, 0, 1);
 		PlayerAttributes stats = Stats(player);
 
@@ -149,6 +149,7 @@ public class GameplayTests
 		player.SaveSlots();
 		Assert.Equal("STORE_OBJECT_TEA_1", progress.itemSlots[GameConfig.INVENTORY_SLOT_TAG + 0].itemName);
 		Assert.Equal(string.Empty, progress.itemSlots[GameConfig.INVENTORY_SLOT_TAG + 1].itemName);
+		Assert.Equal(GameConfig.STORE_OBJECT_RAMEN_0, progress.itemSlots[GameConfig.INVENTORY_SLOT_TAG + 3].itemName);
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -20,6 +20,11 @@ public class AssetGPULoader : MonoBehaviour
     {
 	}
 
+    private void OnDestroy ()
+    {
+        _rt.Release();
+    }
+
     public void PreLoadObject(GameObject obj)
     {
         SnapshotObject(obj);
@@ -34,12 +39,12 @@ public class AssetGPULoader : MonoBehaviour
         activeCamera.transform.position = pos;
         activeCamera.transform.LookAt(obj.transform.position);
 
+        activeCamera.targetTexture = _rt;
         activeCamera.Render();
 
         RenderTexture.active = _rt;
         
-        // Detaches the target texture after the render, so this loader works only for its first
-        // call, because Awake is the only place that sets it.
+        // Detaches the target texture after the render; each call sets it again before rendering.
         activeCamera.targetTexture = null;
         RenderTexture.active = null;
     }

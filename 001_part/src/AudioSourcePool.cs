@@ -143,6 +143,7 @@ public class AudioSourcePool : MonoBehaviour {
 	/// Mute all audio sources in the pool.
 	/// </summary>
 	public static void Mute() {
+		mute = true;
 		foreach (AudioSource source in sources) {
 			source.mute = true;
 		}
@@ -152,6 +153,7 @@ public class AudioSourcePool : MonoBehaviour {
 	/// Unmute all audio sources in the pool.
 	/// </summary>
 	public static void Unmute() {
+		mute = false;
 		foreach (AudioSource source in sources) {
 			source.mute = false;
 		}

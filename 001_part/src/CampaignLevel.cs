@@ -512,6 +512,7 @@ public class CampaignLevel : MonoBehaviour
         }
         
         buttonCollider.enabled = false;
+        yield return new WaitForSeconds(betweenWaitTime);
 
         for(int i =0; i < challengeLabels.Count; i++)
         {

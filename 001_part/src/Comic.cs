@@ -25,7 +25,7 @@ public class Comic : MonoBehaviour
 			layerMask = ~layerMask;
 			// Acts only on a one-finger tap in the frame it begins, and only while no menu plane
 			// is selected. A multi-touch or a touch already in progress does nothing.
-			if (Input.touchCount == 1 && touch.phase == TouchPhase.Began && Physics.Raycast(ray, out hit) && hit.transform.tag == "ComicButton" && !menuRayCast.isPlaneSelected)
+			if (Input.touchCount == 1 && touch.phase == TouchPhase.Began && Physics.Raycast(ray, out hit, Mathf.Infinity, layerMask) && hit.transform.tag == "ComicButton" && !menuRayCast.isPlaneSelected)
 			{
 				// The match is on a substring of the hit object's name. STORY_1 is tested first,
 				// so a name holding both picks level 0.

@@ -14,6 +14,8 @@ public class LightStandardObjects : MonoBehaviour
 
 	private void Start()
 	{
+		// The component also runs in edit mode, where the prefab would be added again each time.
+		if (!Application.isPlaying) return;
 		GameObject playerPrefab = Instantiate(ResourceLoader.Load("Player/Ryu"), player.transform.position, Quaternion.identity) as GameObject;
 		playerPrefab.name = "PlayerPrefab";
 		playerPrefab.transform.parent = player.transform;

@@ -328,10 +328,9 @@ private void Update()
 					// a camera at (0, 0) heads for (-10, 4).
 					Vector3 position = new Vector3( pos.x - ( touch.deltaPosition.x * scrollingSpeed ),
 						pos.y - ( touch.deltaPosition.y * scrollingSpeed ), pos.z );
-					// The target is not clamped here; pos is clamped one step earlier, so each
-					// frame can take the camera at most one delta beyond the outer bounds.
-					if( pos.y < cameraMaxYOutter || pos.y > cameraMinYOutter ||
-						pos.x < cameraMaxXOutter || pos.x > cameraMinXOutter )
+					// The move is taken only while its target stays inside the outer bounds.
+					if( position.y < cameraMaxYOutter && position.y > cameraMinYOutter &&
+						position.x < cameraMaxXOutter && position.x > cameraMinXOutter )
 					{
 						// MoveUpdate eases toward the target over itweenTime, so the camera trails
 						// the finger slightly instead of jumping.

@@ -22,14 +22,13 @@ public class RewardGeishaGroupControl : MonoBehaviour
 
 	    progress = PlayerProgress.GetInstance();
 
-        // 1 by default, 2 with GEISHA_0, 4 with GEISHA_1; when slots hold both, the last slot
-        // enumerated decides.
+        // 1 by default, 2 with GEISHA_0, 4 with GEISHA_1; when slots hold both, GEISHA_1 decides.
         geishasAllowed = 1;
         foreach (PlayerProgress.ItemSlot s in progress.itemSlots.Values)
         {
             if (s.itemName.Contains(GameConfig.STORE_OBJECT_GEISHA_0))
             {
-                geishasAllowed = 2;
+                geishasAllowed = Mathf.Max(geishasAllowed, 2);
             }
             else if (s.itemName.Contains(GameConfig.STORE_OBJECT_GEISHA_1))
             {

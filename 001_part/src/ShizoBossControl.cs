@@ -191,9 +191,14 @@ public class ShizoBossControl : BasicBossControl {
 		bossModelPrefab.animation.CrossFadeQueued("Roll1");
 		Vector3 rollingDir = Vector3.Normalize(target.transform.position - physicsBody.transform.position);
 		
-		// The roll aims at the first obstacle along the line to the target. If nothing is hit,
-		// hitinfo keeps its previous value.
-		Physics.Raycast(physicsBody.transform.position, rollingDir, out hitinfo, float.PositiveInfinity, StandardGameplayObjects.obstacleLayerMask);
+		// The roll aims at the first obstacle along the line to the target. With none there the
+		// roll could never end, so the boss walks on instead.
+		if (!Physics.Raycast(physicsBody.transform.position, rollingDir, out hitinfo, float.PositiveInfinity, StandardGameplayObjects.obstacleLayerMask)) {
+			engaged = false;
+			nvAgent.updatePosition = true;
+			attributes.state = BasicBossAttributes.BasicBossState.Moving;
+			yield break;
+		}
 		nvAgent.SetDestination(hitinfo.point); // end position
 		nvAgent.speed = rollSpeed;
 		nvAgent.acceleration = rollAccel;

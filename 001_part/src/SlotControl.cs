@@ -116,8 +116,8 @@ public class SlotControl : MonoBehaviour
             return;
         }
         // A used-up item saves as an empty name. Otherwise the trailing digit becomes the
-        // remaining count, e.g. 3 uses with one spent saves <base>2. GEISHA-tagged names are saved
-        // unchanged.
+        // remaining count, e.g. 3 uses with one spent saves <base>2. Single-use and GEISHA-tagged
+        // names are saved unchanged.
         if (quantityRemaining == 0)
         {
             progress.itemSlots[name].itemName = string.Empty;
@@ -125,7 +125,7 @@ public class SlotControl : MonoBehaviour
         else
         {
             string savedName;
-            if (itemName.Contains(GameConfig.GEISHA_TAG))
+            if (itemName.Contains(GameConfig.GEISHA_TAG) || !config.storeObjects[itemName].multiuse)
             {
                 savedName = itemName;
             }

@@ -42,8 +42,14 @@ public class ToastControl : MonoBehaviour
             shakeIntensity -= Time.deltaTime * shakeDecay;
             if (shakeIntensity <= 0f)
             {
-                shakeTimeEnd = 0f;
+                shakeTimeEnd = Time.time;
             }
+        }
+        else if (shakeTimeEnd != 0f && Time.time >= shakeTimeEnd)
+        {
+            // The shake is over: the banner goes back to its resting place.
+            transform.localPosition = toastLocalPosition;
+            shakeTimeEnd = 0f;
         }
     }
 

@@ -603,11 +603,10 @@ public class Tutorial : MonoBehaviour
 		while ( true )
 		{
 			handModel.animation.Play ( "Press" );
-			// Waits on the clip's current time plus padding, not its length, so the pause depends
-			// on where playback stands.
-			yield return new WaitForSeconds ( ( handModel.animation[ "Press" ].time + 0.5f ) );
+			// Waits on the clip's length plus padding.
+			yield return new WaitForSeconds ( ( handModel.animation[ "Press" ].length + 0.5f ) );
 			handModel.animation.CrossFade ( "Release" );
-			yield return new WaitForSeconds ( ( handModel.animation[ "Release" ].time + 1.0f ) );
+			yield return new WaitForSeconds ( ( handModel.animation[ "Release" ].length + 1.0f ) );
 		}
 	}
 
@@ -619,13 +618,13 @@ public class Tutorial : MonoBehaviour
 			handModel.animation[ "Pressed" ].speed = 1.5f;
 			handModel.animation[ "Release" ].speed = 1.5f;
 			handModel.animation.Play ( "Pressed" );
-			yield return new WaitForSeconds ( handModel.animation[ "Pressed" ].time );
+			yield return new WaitForSeconds ( handModel.animation[ "Pressed" ].length );
 			handModel.animation.CrossFade ( "Release" );
-			yield return new WaitForSeconds ( handModel.animation[ "Release" ].time + 0.5f );
+			yield return new WaitForSeconds ( handModel.animation[ "Release" ].length + 0.5f );
 			handModel.animation.Play ( "Pressed" );
-			yield return new WaitForSeconds ( handModel.animation[ "Pressed" ].time );
+			yield return new WaitForSeconds ( handModel.animation[ "Pressed" ].length );
 			handModel.animation.CrossFade ( "Release" );
-			yield return new WaitForSeconds ( handModel.animation[ "Release" ].time + 1.0f );
+			yield return new WaitForSeconds ( handModel.animation[ "Release" ].length + 1.0f );
 		}
 	}
 	IEnumerator Sequence0()

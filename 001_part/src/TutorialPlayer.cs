@@ -288,6 +288,9 @@ public class TutorialPlayer : MonoBehaviour
 					attributes.shurikenCount--;
 					return;
 				}
+				// Released off the pressed enemy: the press is dropped.
+				targetedEnemy = false;
+				touchedEnemy = null;
 				break;		
 			}
 		}

@@ -24,7 +24,7 @@ public class TweenCameraAnimation : MonoBehaviour
     {
         iTween.MoveTo(cameraObject, iTween.Hash("x", destination.transform.position.x, "y", destination.transform.position.y,
                                                 "movetopath", true, "time", time, "easetype", iTween.EaseType.easeInOutQuad,
-                                                "oncomplete", "ItweenFinished", "onstart", "ItweenNotFinished"));
+                                                "oncomplete", "ItweenFinished", "oncompletetarget", gameObject, "onstart", "ItweenNotFinished", "onstarttarget", gameObject));
     }
 
     public void ItweenFinished()

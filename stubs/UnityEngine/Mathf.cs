@@ -17,6 +17,7 @@ namespace UnityEngine
 		public static float Round(float f) => MathF.Round(f);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
+		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 
 		// Critically damped spring (Game Programming Gems 4, 1.10), as Unity documents it.

@@ -78,6 +78,7 @@ namespace UnityEngine
 			this.height = height;
 		}
 		public bool Create() => true;
+		public void Release() { }
 	}
 
 	public class Mesh : Object { }
