@@ -199,6 +199,40 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void OlderStashStartsAndItsSlotsCanBeTappedAgainAfterItIsHiddenAndShown()
+	{
+		Menu();
+		GameObject hand = Scene.Make("HandContainer");
+		Scene.Make("Rice", hand.transform);
+		Scene.Make("NinjaHand", hand.transform).AddComponent<Animation>();
+		Transform content = Scene.Make("InventoryContent").transform;
+		Label("ContinueText", Scene.Make("ShinjiTutorialOverlay", content).transform);
+		foreach (string n in new[] { "HandLocation0", "HandLocation1" }) Scene.Make(n, content);
+		Scene.Make("TouchDisabler", Scene.Make("InventoryButtons").transform);
+		foreach (string n in new[] { "LightShuriken", "HeavyShuriken", "LightKunai", "HeavyKunai" }) Shown(n, null);
+		GameObject go = Shown("Stash", null);
+		go.active = false;
+		Inventory stash = go.AddComponent<Inventory>();
+		GameObject item = Btn(TEA, null, T, -2, 0);
+		Label("quantityLabel", item.transform);
+		stash.itemMeshes = new[] { item };
+		stash.soundEffect = sound;
+		GameObject[] slots = new GameObject[8];
+		for (int i = 0; i < slots.Length; i++) slots[i] = Btn("INVENTORY_SLOT_" + i, null, T, i, 2);
+		stash.stashSlot0 = slots[0]; stash.stashSlot1 = slots[1]; stash.stashSlot2 = slots[2]; stash.stashSlot3 = slots[3];
+		stash.stashSlot4 = slots[4]; stash.stashSlot5 = slots[5]; stash.stashShurikenSlot0 = slots[6]; stash.stashShurikenSlot1 = slots[7];
+		go.active = true;
+		Host.Step();
+		go.renderer.enabled = false;
+		Host.Step();
+		Assert.False(slots[2].collider.enabled);
+		go.renderer.enabled = true;
+		Host.Step();
+		Assert.True(slots[2].collider.enabled);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
 	public void MissionStartsOnlyWithEnoughShadowPower()
 	{
 		Menu();

@@ -456,7 +456,7 @@ public class Inventory : MonoBehaviour {
 				{
 					print("item that is about to be loaded: " + name);
 					print("Check unlock slot: " + CheckSlotUnlock(itemSlot.name));
-					print("Check duplicate: " + CheckItemDuplicateAllowed(selectedItemSlot.name));
+					print("Check duplicate: " + (CheckSlotUnlock(itemSlot.name) && CheckItemDuplicateAllowed(selectedItemSlot.name)));
 					
 					//Unlock Available Slot and Check For Duplicates
 					if (CheckSlotUnlock(itemSlot.name) && CheckItemDuplicateAllowed(selectedItemSlot.name))
@@ -595,8 +595,8 @@ public class Inventory : MonoBehaviour {
 			{
 				if (name == itemSlot.name)
 				{
-					// A slot that has held an item before is emptied here and its object is lifted
-					// back into the drag, giving the item back to the finger.
+					// A slot that holds an item is emptied here and its object is lifted back into
+					// the drag, giving the item back to the finger.
 					if (itemInsideSlotList.ContainsKey(itemSlot.name))
 					{
 						CheckSlotTouched(itemSlot.name);
@@ -848,6 +848,7 @@ public class Inventory : MonoBehaviour {
 	private void CheckSlotTouched(string stashSlotName)
 	{
 		selectedItemSlot = itemInsideSlotList[stashSlotName];
+		itemInsideSlotList.Remove(stashSlotName);
 		// Moved five units toward the camera so the lifted item draws above the slot graphics
 		// while it is dragged.
 		selectedItemSlot.transform.position = new Vector3(	
