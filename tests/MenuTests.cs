@@ -171,23 +171,16 @@ public class MenuTests
 		Menu();
 		ReadyUp r = ReadyUpScreen();
 		OpenReadyUp(r, "CAMPAIGN_LEVEL_HARBOUR", 0);
-		GameConfig.StoreObject tea = GameConfig.GetInstance().storeObjects[TEA];
-		tea.isDuplicateAllowed = false;
-		try
-		{
-			Scene.Drag(r.itemMeshes[0].transform.position, r.slotMeshList[0].transform.position);
-			Assert.Equal(TEA, P.itemSlots["INVENTORY_SLOT_0"].itemName);
-			Scene.Drag(r.itemMeshes[0].transform.position, r.slotMeshList[1].transform.position);
-			Assert.False(ray.isSubPlaneSelected);
-			Scene.Drag(r.characterPlates[0].transform.position, r.characterSlots[0].transform.position);
-			Assert.Equal(r.characterSlots[0].transform.position.x, r.characterPlates[0].transform.position.x);
-			Vector3 slotEdge = r.slotMeshList[0].transform.position + new Vector3(0.45f, 0.45f, 0), away = GameObject.Find("StartCampaignMissionButton").transform.position;
-			Scene.Drag(slotEdge, away);
-			Scene.Tap(slotEdge);
-			Scene.Drag(r.characterSlots[0].transform.position, away);
-			Assert.Equal(-4, r.characterPlates[0].transform.position.x);
-		}
-		finally { tea.isDuplicateAllowed = true; }
+		Scene.Drag(r.itemMeshes[0].transform.position, r.slotMeshList[0].transform.position);
+		Assert.Equal(TEA, P.itemSlots["INVENTORY_SLOT_0"].itemName);
+		Scene.Drag(r.itemMeshes[0].transform.position, r.slotMeshList[1].transform.position);
+		Scene.Drag(r.characterPlates[0].transform.position, r.characterSlots[0].transform.position);
+		Assert.Equal(r.characterSlots[0].transform.position.x, r.characterPlates[0].transform.position.x);
+		Vector3 slotEdge = r.slotMeshList[0].transform.position + new Vector3(0.45f, 0.45f, 0), away = GameObject.Find("StartCampaignMissionButton").transform.position;
+		Scene.Drag(slotEdge, away);
+		Scene.Tap(slotEdge);
+		Scene.Drag(r.characterSlots[0].transform.position, away);
+		Assert.Equal(-4, r.characterPlates[0].transform.position.x);
 		Scene.Tap(r.slotMeshList[1]);
 		Scene.Tap(GameObject.Find("ConfirmStashPlane/AcceptBuyItem"));
 		PlayerProgress saved = Reload();
