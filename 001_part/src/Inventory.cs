@@ -456,10 +456,11 @@ public class Inventory : MonoBehaviour {
 				{
 					print("item that is about to be loaded: " + name);
 					print("Check unlock slot: " + CheckSlotUnlock(itemSlot.name));
-					print("Check duplicate: " + (CheckSlotUnlock(itemSlot.name) && CheckItemDuplicateAllowed(selectedItemSlot.name)));
+					bool loadable = CheckSlotUnlock(itemSlot.name) && CheckItemDuplicateAllowed(selectedItemSlot.name);
+					print("Check duplicate: " + loadable);
 					
 					//Unlock Available Slot and Check For Duplicates
-					if (CheckSlotUnlock(itemSlot.name) && CheckItemDuplicateAllowed(selectedItemSlot.name))
+					if (loadable)
 					{
 						AddItemIntoSlot(itemSlot);
 						

@@ -545,10 +545,11 @@ public class ReadyUp : MonoBehaviour
                 if (selectedItemSlot.collider.bounds.Contains(slot.transform.position)) {
                     print("item that is about to be loaded: " + name);
                     print("Check unlock slot: " + CheckSlotUnlock(slot.name));
-                    print("Check duplicate: " + (CheckSlotUnlock(slot.name) && CheckItemDuplicateAllowed(selectedItemSlot.name)));
+                    bool loadable = CheckSlotUnlock(slot.name) && CheckItemDuplicateAllowed(selectedItemSlot.name);
+                    print("Check duplicate: " + loadable);
                     // CheckItemDuplicateAllowed can open the duplicate popup as a side effect, so
                     // its place in the && matters: it runs only for an unlocked, free slot.
-                    if (CheckSlotUnlock(slot.name) && CheckItemDuplicateAllowed(selectedItemSlot.name)) {
+                    if (loadable) {
                         AddItemIntoSlot(slot);
                         blueBlazeEffect.transform.position = new Vector3(slot.transform.position.x, slot.transform.position.y, slot.transform.position.z - 1f);
                         blueBlazeEffect.GetComponent<HTSpriteSheet>().Play();
