@@ -6,7 +6,7 @@ public class AudioAssets
 	private static AudioAssets instance;
 
 	/// <summary>
-	/// Maps a clip name to its clip. It is null until LoadAssests runs, and empty but non-null
+	/// Maps a clip name to its clip. It is null until LoadAssets runs, and empty but non-null
 	/// after UnloadAssets.
 	/// </summary>
 	private Dictionary<string, AudioClip> clips;
@@ -360,7 +360,7 @@ public class AudioAssets
 
 	/// <summary>
 	/// The instance is created on first access and then reused. With the constructor private, this
-	/// is the only way to obtain one, and its clips stay null until LoadAssests is called.
+	/// is the only way to obtain one, and its clips stay null until LoadAssets is called.
 	/// </summary>
 	public static AudioAssets Instance
 	{
@@ -378,7 +378,7 @@ public class AudioAssets
 	{
 	}
 
-	public void LoadAssests()
+	public void LoadAssets()
 	{
 		// Each call starts a new dictionary, so entries from an earlier load can no longer be
 		// reached through GetClip. Nothing is passed to Resources.UnloadAsset here; only
@@ -404,7 +404,7 @@ public class AudioAssets
 
 	public void UnloadAssets()
 	{
-		// clips is null only before the first LoadAssests, so unloading before any load does
+		// clips is null only before the first LoadAssets, so unloading before any load does
 		// nothing.
 		if (this.clips == null)
 		{
@@ -417,7 +417,7 @@ public class AudioAssets
 		}
 		// The dictionary is cleared after the loop, because changing a Dictionary while
 		// enumerating it makes the enumerator throw. It stays non-null, so afterwards GetClip logs
-		// and returns null for every name until LoadAssests runs again.
+		// and returns null for every name until LoadAssets runs again.
 		this.clips.Clear();
 	}
 
@@ -426,7 +426,7 @@ public class AudioAssets
 		try
 		{
 			// The indexer throws KeyNotFoundException for an unknown name, ArgumentNullException
-			// for a null name, and NullReferenceException if LoadAssests has not run. The
+			// for a null name, and NullReferenceException if LoadAssets has not run. The
 			// catch-all turns each into a log line and a null return, so callers must accept null.
 			// A key that is present but holds a null clip also comes back as null, without the log
 			// line.
@@ -641,7 +641,7 @@ public class AudioAssets
 	private void LoadZombieAudio()
 	{
 		// Add throws on a key already present. These zombie keys appear in no other loader, so on
-		// the fresh dictionary from LoadAssests each Add succeeds.
+		// the fresh dictionary from LoadAssets each Add succeeds.
 		this.clips.Add(AudioAssets.FEMALE_ZOMBIE_1, this.LoadClipByPlatform(AudioAssets.FEMALE_ZOMBIE_1));
 		this.clips.Add(AudioAssets.FEMALE_ZOMBIE_2, this.LoadClipByPlatform(AudioAssets.FEMALE_ZOMBIE_2));
 		this.clips.Add(AudioAssets.FEMALE_ZOMBIE_3, this.LoadClipByPlatform(AudioAssets.FEMALE_ZOMBIE_3));

@@ -23,7 +23,7 @@ public class AudioManager {
 	/// Must run before any PlayAudio call, since clips are looked up from the loaded asset set.
 	/// </summary>
 	public void Init() {
-		AudioAssets.Instance.LoadAssests();
+		AudioAssets.Instance.LoadAssets();
 		Debug.Log("AudioManager initialized.");
 	}
 	

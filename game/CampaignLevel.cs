@@ -559,7 +559,7 @@ public class CampaignLevel : MonoBehaviour
     /// </summary>
     private IEnumerator WaitAndActivateInsufficientFunds(float waitTime)
     {
-        tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAING_PLANE);
+        tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE);
         yield return new WaitForSeconds(waitTime);
         
         tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_CAMPAIGN_PLANE, "INSUFFICIENT FUNDS!", "YOU CANNOT AFFORD THIS ITEM. EARN\nMORE KOKU AND GOLD BY KILLING\nZOMBIES OR VISIT THE STORE TO BUY MORE\nCASH. BUY MORE NOW? ", 0f, false, true);

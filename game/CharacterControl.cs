@@ -3,7 +3,7 @@ using UnityEngine;
 public abstract partial class CharacterControl : BasicCharacterControl {
 	public enum DamageType{ REGULAR_ZOMBIE, BOSS_ZOMBIE, NORMAL_ATTACK, SHURIKEN, KUNAI, ATTACK_GEISHA, SHADOW_GEISHA}
 	
-	protected CharacterAttributes fo;
+	protected CharacterAttributes characterAttributes;
 	protected NavMeshAgent nvAgent;
 	protected bool touching;
 	protected HTSpriteSheet spawnEffect;

@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Achievement id strings. Some constant names differ from their id suffix, so use the constants as
-/// they are and leave the strings unchanged.
+/// Achievement id strings. Some constant names differ from their id suffix.
 /// </summary>
 public static class GameCenter
 {
@@ -26,9 +25,9 @@ public static class GameCenter
 	public static readonly string ACHI_LIGHT_SHADOW 	= "com.lordaDex.FingerNinjas.achv.lightandshadow";
 	public static readonly string ACHI_DEATH_SQUAD 		= "com.lordaDex.FingerNinjas.achv.zombiedeathsquad";
 	public static readonly string ACHI_HEAVY_EARNER 	= "com.lordaDex.FingerNinjas.achv.heavyearner";
-	public static readonly string ACHI_SHOPOLIC 		= "com.lordaDex.FingerNinjas.achv.shopoholic";
+	public static readonly string ACHI_SHOPOHOLIC 		= "com.lordaDex.FingerNinjas.achv.shopoholic";
 	public static readonly string ACHI_LADIES_MAN 		= "com.lordaDex.FingerNinjas.achv.ladiesman";
 	public static readonly string ACHI_ARENA_MASTER 	= "com.lordaDex.FingerNinjas.achv.arenamaster";
-	public static readonly string ACHI_DAIMYO_SMAHSER 	= "com.lordaDex.FingerNinjas.achv.daimyosmasher";
+	public static readonly string ACHI_DAIMYO_SMASHER 	= "com.lordaDex.FingerNinjas.achv.daimyosmasher";
 	public static readonly string ACHI_DEMON_HUNTER 	= "com.lordaDex.FingerNinjas.achv.demonslayer";
 }

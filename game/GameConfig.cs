@@ -139,7 +139,7 @@ public class GameConfig {
 
     public static readonly string INVENTORY_SHURIKEN_SLOT_0 = "INVENTORY_SHURIKEN_SLOT_0";
     public static readonly string INVENTORY_SHURIKEN_SLOT_1 = "INVENTORY_SHURIKEN_SLOT_1";
-    public static readonly string INVENTORY_SHURKIEN_SLOT_TAG = "INVENTORY_SHURIKEN_SLOT_";
+    public static readonly string INVENTORY_SHURIKEN_SLOT_TAG = "INVENTORY_SHURIKEN_SLOT_";
 
     public static readonly string CAMPAIGN_LEVEL_HARBOUR = "CAMPAIGN_LEVEL_HARBOUR";
     public static readonly string CAMPAIGN_LEVEL_FOREST = "CAMPAIGN_LEVEL_FOREST";

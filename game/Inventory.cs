@@ -14,7 +14,7 @@ public class Inventory : MonoBehaviour {
 	private GameObject selectedItemSlot;
 	private PlayerProgress.ItemStatus itemStatus;
 	private PlayerProgress.ItemSlot slotStatus;
-	private GameConfig.InventorySlot purcahseSlot;
+	private GameConfig.InventorySlot purchaseSlot;
 	private TextMesh quantityLabel;
 	
 	private MenuTweenSystem tweenSystem;
@@ -623,16 +623,16 @@ public class Inventory : MonoBehaviour {
 						
 						if (slotStatus.unlocked == false)
 						{
-							purcahseSlot = GameConfig.GetInstance().slots[name];
+							purchaseSlot = GameConfig.GetInstance().slots[name];
 
-							print("UNLOCK WITH KOKU!!" + purcahseSlot.useGold);
+							print("UNLOCK WITH KOKU!!" + purchaseSlot.useGold);
 							
-							if (purcahseSlot.useGold == true)
+							if (purchaseSlot.useGold == true)
 							{
 								// Kept until the pop-up is answered because AcceptBuyItem reads
 								// the slot name from here.
 								aboutToUnlockSlot = name;
-								tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_STASH_PLANE, purcahseSlot.name, purcahseSlot.description, purcahseSlot.price, purcahseSlot.useGold, false);
+								tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_STASH_PLANE, purchaseSlot.name, purchaseSlot.description, purchaseSlot.price, purchaseSlot.useGold, false);
 								systemRayCast.isSubPlaneSelected = true;
 								// Cleared so the first accept tries to pay instead of jumping
 								// straight to the store.
@@ -640,10 +640,10 @@ public class Inventory : MonoBehaviour {
 								soundEffectSource.PlaySoundEffect(SoundEffect.MenuSoundEffects.PopUp);
 							}
 							
-							else if (purcahseSlot.useGold == false)
+							else if (purchaseSlot.useGold == false)
 							{
 								aboutToUnlockSlot = name;
-								tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_STASH_PLANE, purcahseSlot.name, purcahseSlot.description, purcahseSlot.price, purcahseSlot.useGold, false);
+								tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_STASH_PLANE, purchaseSlot.name, purchaseSlot.description, purchaseSlot.price, purchaseSlot.useGold, false);
 								systemRayCast.isSubPlaneSelected = true;
 								isInsufficientFunds = false;
 								soundEffectSource.PlaySoundEffect(SoundEffect.MenuSoundEffects.PopUp);
@@ -670,14 +670,14 @@ public class Inventory : MonoBehaviour {
 				if (isInsufficientFunds == false)
 				{
 					systemRayCast.isSubPlaneSelected = false;
-					purcahseSlot = GameConfig.GetInstance().slots[aboutToUnlockSlot];
+					purchaseSlot = GameConfig.GetInstance().slots[aboutToUnlockSlot];
 					
 					// The price is taken only when the balance covers it, e.g. gold 150 against
 					// price 100 leaves 50; gold 90 leads to the insufficient-funds pop-up.
-					if (purcahseSlot.useGold == true && PlayerProgress.GetInstance().gold >= purcahseSlot.price)
+					if (purchaseSlot.useGold == true && PlayerProgress.GetInstance().gold >= purchaseSlot.price)
 					{
 						//CREDIT PlayerProgress GOLD
-						PlayerProgress.GetInstance().gold -= purcahseSlot.price;
+						PlayerProgress.GetInstance().gold -= purchaseSlot.price;
 						
 						// An unlocked slot also starts empty, so it can take an item right away.
 						PlayerProgress.GetInstance().itemSlots[aboutToUnlockSlot].unlocked = true;
@@ -695,10 +695,10 @@ public class Inventory : MonoBehaviour {
 						systemRayCast.isSubPlaneSelected = false;
 					}
 					
-					else if (purcahseSlot.useGold == false && PlayerProgress.GetInstance().koku >= purcahseSlot.price)
+					else if (purchaseSlot.useGold == false && PlayerProgress.GetInstance().koku >= purchaseSlot.price)
 					{
 						//CREDIT PlayerProgress KOKU
-						PlayerProgress.GetInstance().koku -= purcahseSlot.price;
+						PlayerProgress.GetInstance().koku -= purchaseSlot.price;
 						
 						PlayerProgress.GetInstance().itemSlots[aboutToUnlockSlot].unlocked = true;
 						PlayerProgress.GetInstance().itemSlots[aboutToUnlockSlot].isAvailable = true;

@@ -17,8 +17,8 @@ public class MenuTweenSystem : MonoBehaviour
     public static readonly string CONFIRM_STORE_PLANE = "ConfirmStorePlane";
     public static readonly string CONFIRM_STORE_SPLASH_PLANE = "ConfirmStoreSplashPlane";
     public static readonly string CONFIRM_STASH_PLANE = "ConfirmStashPlane";
-    public static readonly string CONFIRM_SHADOWPOWER_CAMPAING_PLANE = "ConfirmShadowPowerCampaignPlane";
-    public static readonly string COMFIRM_CAMPAIGN_GAMEPLAY_PLANE = "ConfirmCampaignGameplayPlane";
+    public static readonly string CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE = "ConfirmShadowPowerCampaignPlane";
+    public static readonly string CONFIRM_CAMPAIGN_GAMEPLAY_PLANE = "ConfirmCampaignGameplayPlane";
     public static readonly string CONFIRM_READY_UP_PLANE = "ConfirmReadyUpPlane";
     public static readonly string CREDIT_PLANE = "CreditsPlane";
     public static readonly string CONFIRM_CAMPAIGN_PLANE = "ConfirmCampaignPlane";

@@ -41,7 +41,7 @@ public class NinjaHideOut : MonoBehaviour
 	private int currentDamage, currentArmour, currentAttack, currentHealth, currentRecovery, currentSpeed;
 	private float maxDamage, maxArmour, maxAttack, maxHealth, maxRecovery, maxSpeed;
 	private int newDamage, newArmour, newAttack, newHealth, newRecovery, newSpeed;
-	private int kouku, gold;
+	private int koku, gold;
 	
 	private bool isMeshCreated;
 	

@@ -40,7 +40,7 @@ public class PlayerAttributes : CharacterAttributes {
 	public int attackDamageLevel = 1;
 	public int shurikensPerTap = 1;
 
-	public bool resurrectionEquiped = false;
+	public bool resurrectionEquipped = false;
 	
 	public PlayerAttributes (GameConfig.MainCharacter config, string configKey) : base(config, configKey) 
 	{

@@ -1193,7 +1193,7 @@ public class PlayerControl : CharacterControl
         else if (storeObjectName.Contains(GameConfig.STORE_OBJECT_SPEED_DEMON))
             attributes.movementSpeed *= 1.25f;
         else if (storeObjectName.Contains(GameConfig.STORE_OBJECT_RESURRECTION))
-            attributes.resurrectionEquiped = true;
+            attributes.resurrectionEquipped = true;
         else if (storeObjectName.Contains(GameConfig.STORE_OBJECT_SHURIKEN_0))
             attributes.shurikensPerTap = 2;
         else if (storeObjectName.Contains(GameConfig.STORE_OBJECT_SHURIKEN_1))

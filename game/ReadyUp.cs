@@ -33,7 +33,7 @@ public class ReadyUp : MonoBehaviour
     private GameObject selectedCharacterPlate = null;
     private PlayerProgress.ItemStatus itemStatus;
     private PlayerProgress.ItemSlot slotStatus;
-    private GameConfig.InventorySlot purcahseSlot;
+    private GameConfig.InventorySlot purchaseSlot;
     private TextMesh quantityLabel;
     
     // selection stuffs
@@ -361,8 +361,8 @@ public class ReadyUp : MonoBehaviour
         }
     }
     
-    private void SetCharacterPlateInformation(GameObject plate, string platName) {
-        PlayerProgress.CharacterStatLevels characterStatLevel = PlayerProgress.GetInstance().GetCharacterStatLevel(platName);
+    private void SetCharacterPlateInformation(GameObject plate, string plateName) {
+        PlayerProgress.CharacterStatLevels characterStatLevel = PlayerProgress.GetInstance().GetCharacterStatLevel(plateName);
         
         if (characterStatLevel.unlocked == false) {
             plate.renderer.enabled = false;
@@ -701,14 +701,14 @@ public class ReadyUp : MonoBehaviour
                         // a 1-gold refill without the continue controls.
                         if (PlayerProgress.GetInstance().firstTimeShadowPowerRunOut) {
                             systemRayCast.isSubPlaneSelected = true;
-                            tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAING_PLANE, string.Empty, string.Empty, 0, false, true);
+                            tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE, string.Empty, string.Empty, 0, false, true);
                             continueText.renderer.enabled = true;
                             shadowPowerTutorialText.GetComponent<TextMesh>().text = shadowPowerTexts[textIndex];
                             StartCoroutine("ContinueSeq");
                         }
                         else {
                             systemRayCast.isSubPlaneSelected = true;
-                            tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAING_PLANE, string.Empty, "INSUFFICIENT SHADOW\nPOWER! YOU CAN WAIT WHILE\nIT REFILLS OR REFILL IT INSTANTLY\nFOR 1 GOLD!", 0, false, true);
+                            tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE, string.Empty, "INSUFFICIENT SHADOW\nPOWER! YOU CAN WAIT WHILE\nIT REFILLS OR REFILL IT INSTANTLY\nFOR 1 GOLD!", 0, false, true);
                             continueShadowPowerText.renderer.enabled = false;
                             continueText.renderer.enabled = false;
                             continueButton.renderer.enabled = false;
@@ -747,14 +747,14 @@ public class ReadyUp : MonoBehaviour
                         StopCoroutine("PressSeq");
                         if (PlayerProgress.GetInstance().firstTimeShadowPowerRunOut) {
                             systemRayCast.isSubPlaneSelected = true;
-                            tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAING_PLANE, string.Empty, string.Empty, 0, false, true);
+                            tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE, string.Empty, string.Empty, 0, false, true);
                             continueText.renderer.enabled = true;
                             shadowPowerTutorialText.GetComponent<TextMesh>().text = shadowPowerTexts[textIndex];
                             StartCoroutine("ContinueSeq");
                         }
                         else {
                             systemRayCast.isSubPlaneSelected = true;
-                            tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAING_PLANE, string.Empty, "INSUFFICIENT SHADOW\nPOWER! YOU CAN WAIT WHILE\nIT REFILLS OR REFILL IT INSTANTLY\nFOR 1 GOLD!", 0, false, true);
+                            tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE, string.Empty, "INSUFFICIENT SHADOW\nPOWER! YOU CAN WAIT WHILE\nIT REFILLS OR REFILL IT INSTANTLY\nFOR 1 GOLD!", 0, false, true);
                             continueShadowPowerText.renderer.enabled = false;
                             continueText.renderer.enabled = false;
                             continueButton.renderer.enabled = false;
@@ -773,7 +773,7 @@ public class ReadyUp : MonoBehaviour
                 soundEffectSource.PlaySoundEffect(SoundEffect.MenuSoundEffects.StashItemSelect);
             }
             else if (name.Contains("ReadyUpGeishaArrow")) {
-                readyUpInventory.DisplaygeishaItemPages(isFirstPageGeishaItem);
+                readyUpInventory.DisplayGeishaItemPages(isFirstPageGeishaItem);
                 isFirstPageGeishaItem = !isFirstPageGeishaItem;
                 soundEffectSource.PlaySoundEffect(SoundEffect.MenuSoundEffects.StashItemSelect);
             }
@@ -845,19 +845,19 @@ public class ReadyUp : MonoBehaviour
                             // Only locked slots open a purchase popup. Gold and koku slots show
                             // the same popup, with useGold passed through to it.
                             if (slotStatus.unlocked == false) {
-                                purcahseSlot = GameConfig.GetInstance().slots[name];
-                                if (purcahseSlot.useGold == true) {
+                                purchaseSlot = GameConfig.GetInstance().slots[name];
+                                if (purchaseSlot.useGold == true) {
                                     // aboutToUnlockSlot carries the slot name to the AcceptBuyItem
                                     // and CancelBuyItem handlers.
                                     aboutToUnlockSlot = name;
-                                    tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_STASH_PLANE, purcahseSlot.name, purcahseSlot.description, purcahseSlot.price, purcahseSlot.useGold, false);
+                                    tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_STASH_PLANE, purchaseSlot.name, purchaseSlot.description, purchaseSlot.price, purchaseSlot.useGold, false);
                                     systemRayCast.isSubPlaneSelected = true;
                                     isInsufficientFunds = false;
                                     soundEffectSource.PlaySoundEffect(SoundEffect.MenuSoundEffects.PopUp);
                                 }
-                                else if (purcahseSlot.useGold == false) {
+                                else if (purchaseSlot.useGold == false) {
                                     aboutToUnlockSlot = name;
-                                    tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_STASH_PLANE, purcahseSlot.name, purcahseSlot.description, purcahseSlot.price, purcahseSlot.useGold, false);
+                                    tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_STASH_PLANE, purchaseSlot.name, purchaseSlot.description, purchaseSlot.price, purchaseSlot.useGold, false);
                                     systemRayCast.isSubPlaneSelected = true;
                                     isInsufficientFunds = false;
                                     soundEffectSource.PlaySoundEffect(SoundEffect.MenuSoundEffects.PopUp);
@@ -895,7 +895,7 @@ public class ReadyUp : MonoBehaviour
                     shadowPowerTextCollider.collider.enabled = false;
                     hand.SetActiveRecursively(false);
                     systemRayCast.isSubPlaneSelected = false;
-                    tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAING_PLANE);
+                    tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE);
                     HideContinue();
                 }
                 // The increment comes after both checks, so the finishing check sees the index
@@ -912,7 +912,7 @@ public class ReadyUp : MonoBehaviour
                     PlayerProgress.GetInstance().shadowPower = GameConfig.SHADOW_POWER_NUMBER;
                     playerInfo.UpdateShadowPower();
                     systemRayCast.isSubPlaneSelected = false;
-                    tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAING_PLANE);
+                    tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE);
                     soundEffectSource.PlaySoundEffect(SoundEffect.MenuSoundEffects.ShadowPowerFill);
                     PlayerProgress.GetInstance().firstTimeShadowPowerRunOut = false;
                     
@@ -936,7 +936,7 @@ public class ReadyUp : MonoBehaviour
                 else {
                     hand.SetActiveRecursively(false);
                     systemRayCast.isSubPlaneSelected = false;
-                    tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAING_PLANE);
+                    tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE);
                 }
             }
             else if (name.Contains("CloseItem")) {
@@ -950,11 +950,11 @@ public class ReadyUp : MonoBehaviour
                 // instead of buying.
                 if (!isInsufficientFunds) {
                     systemRayCast.isSubPlaneSelected = false;
-                    purcahseSlot = GameConfig.GetInstance().slots[aboutToUnlockSlot];
+                    purchaseSlot = GameConfig.GetInstance().slots[aboutToUnlockSlot];
                     // The currency is chosen by useGold, and the price is taken only when the
                     // balance covers it. The slot is then unlocked, free and empty.
-                    if (purcahseSlot.useGold == true && PlayerProgress.GetInstance().gold >= purcahseSlot.price) {
-                        PlayerProgress.GetInstance().gold -= purcahseSlot.price;
+                    if (purchaseSlot.useGold == true && PlayerProgress.GetInstance().gold >= purchaseSlot.price) {
+                        PlayerProgress.GetInstance().gold -= purchaseSlot.price;
                         // Unlock slot 
                         PlayerProgress.GetInstance().itemSlots[aboutToUnlockSlot].unlocked = true;
                         PlayerProgress.GetInstance().itemSlots[aboutToUnlockSlot].isAvailable = true;
@@ -966,8 +966,8 @@ public class ReadyUp : MonoBehaviour
                         tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_STASH_PLANE);
                         systemRayCast.isSubPlaneSelected = false;
                     }
-                    else if (purcahseSlot.useGold == false && PlayerProgress.GetInstance().koku >= purcahseSlot.price) {
-                        PlayerProgress.GetInstance().koku -= purcahseSlot.price;
+                    else if (purchaseSlot.useGold == false && PlayerProgress.GetInstance().koku >= purchaseSlot.price) {
+                        PlayerProgress.GetInstance().koku -= purchaseSlot.price;
                         // Unlock slot 
                         PlayerProgress.GetInstance().itemSlots[aboutToUnlockSlot].unlocked = true;
                         PlayerProgress.GetInstance().itemSlots[aboutToUnlockSlot].isAvailable = true;
@@ -1327,7 +1327,7 @@ public class ReadyUp : MonoBehaviour
     }
     
     private IEnumerator WaitAndActivateInsufficientFunds(float waitTime) {
-        tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAING_PLANE);
+        tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE);
         yield return new WaitForSeconds(waitTime);
         tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_CAMPAIGN_PLANE, "INSUFFICIENT FUNDS!", "YOU CANNOT AFFORD THIS ITEM. EARN\nMORE KOKU AND GOLD BY KILLING\nZOMBIES OR VISIT THE STORE TO BUY MORE\nCASH. BUY MORE NOW? ", 0f, false, true);
         // menuRayCast and systemRayCast are both found as the first MenuSystemRayCast in the

@@ -17,7 +17,7 @@ public class ReadyUpInventory : MonoBehaviour
 		DisplayPages(foodItemPages, isFirstPage);
 	}
 
-	public void DisplaygeishaItemPages(bool isFirstPage)
+	public void DisplayGeishaItemPages(bool isFirstPage)
 	{
 		DisplayPages(geishaItemPages, isFirstPage);
 	}

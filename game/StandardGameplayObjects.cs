@@ -286,7 +286,7 @@ public class StandardGameplayObjects : MonoBehaviour {
 			
 			// Shurikens Slots "Shuriken_ShurikenSlot1"
 			// If the item is not available, and it's a passive, then go ahead and apply it (even in GP Mode)
-			if(keyValue.Key.Contains(GameConfig.INVENTORY_SHURKIEN_SLOT_TAG) || 
+			if(keyValue.Key.Contains(GameConfig.INVENTORY_SHURIKEN_SLOT_TAG) || 
 				(!keyValue.Value.isAvailable && gameConfig.storeObjects.ContainsKey(keyValue.Value.itemName) && gameConfig.storeObjects[keyValue.Value.itemName].passive)) {
 
 				playerControl.ApplyPassiveItem(keyValue.Value.itemName); 
