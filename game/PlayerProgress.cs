@@ -34,10 +34,10 @@ public class LevelStat
         {
             if (!success)
                 return false;
-            int nonBossPowerups = GameConfig.GetInstance().GetSubLevelNonBossCount(name);
+            int nonBossCount = GameConfig.GetInstance().GetSubLevelNonBossCount(name);
             foreach (SubLevelStat subLevelStat in subLevelStats)
             {
-                if (subLevelStat.played && nonBossPowerups > subLevelStat.zombiesKilled)
+                if (subLevelStat.played && nonBossCount > subLevelStat.zombiesKilled)
                     return false;
             }
             return true;

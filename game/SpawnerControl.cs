@@ -61,14 +61,14 @@ public class SpawnerControl : MonoBehaviour
 	
 	public void SpawnEnemy(Vector3 position, string type, bool autochase)
 	{
-		GameObject spawner;
+		GameObject enemyToSpawn;
 		
 		// Nothing spawns if the pool has no character of this type.
-		if((spawner = StandardGameplayObjects.GetCharacter(type, false)) != null)
+		if((enemyToSpawn = StandardGameplayObjects.GetCharacter(type, false)) != null)
 		{
 			// Reset comes before activation so the enemy starts its life at the new position.
-			spawner.GetComponent<EnemyControl>().Reset(position, autochase);
-			spawner.SetActiveRecursively(true);
+			enemyToSpawn.GetComponent<EnemyControl>().Reset(position, autochase);
+			enemyToSpawn.SetActiveRecursively(true);
 		}	
 	}
 	

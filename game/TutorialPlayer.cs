@@ -482,17 +482,17 @@ public class TutorialPlayer : MonoBehaviour
 
 		// Hits every collider on the Enemy layer within specialRange of the body; 100 damage is
 		// meant to kill outright.
-		var i = Physics.OverlapSphere(physicsBody.transform.position, attributes.specialRange, 1<<LayerMask.NameToLayer("Enemy"));
-		foreach (var touch in i)
+		var colliders = Physics.OverlapSphere(physicsBody.transform.position, attributes.specialRange, 1<<LayerMask.NameToLayer("Enemy"));
+		foreach (var hitCollider in colliders)
 		{
-			touch.gameObject.GetComponent<NavMeshAgent>().Stop();
+			hitCollider.gameObject.GetComponent<NavMeshAgent>().Stop();
 			
-			var dir = touch.transform.position - physicsBody.transform.position;
+			var dir = hitCollider.transform.position - physicsBody.transform.position;
 			dir.Normalize();
 			
-			if (touch.transform.gameObject.layer == LayerMask.NameToLayer("Enemy"))
+			if (hitCollider.transform.gameObject.layer == LayerMask.NameToLayer("Enemy"))
 			{
-				touch.transform.parent.gameObject.GetComponent<TutorialEnemy>().TakeDamage(100.0f);
+				hitCollider.transform.parent.gameObject.GetComponent<TutorialEnemy>().TakeDamage(100.0f);
 			}
 		}
 	
