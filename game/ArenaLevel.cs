@@ -160,9 +160,9 @@ public class ArenaLevel : MonoBehaviour
 		    SetLabel("GameCenterLabel","LEADERBOARDS FOR\nTHIS ARENA WILL BE\nAVAIALABLE IN THE\nFUTURE UPDATES.");
 		}
 		
-		((TextMesh)Extensions.FindInChildren(transform, "TitleLabel").GetComponent<TextMesh>()).text 					= GameConfig.GetInstance().arenaLevels[arenaLevel].name;
+		Extensions.FindInChildren(transform, "TitleLabel").GetComponent<TextMesh>().text 					= GameConfig.GetInstance().arenaLevels[arenaLevel].name;
 		Extensions.FindInChildren(transform, "ARENA_LEVEL").GetComponent<Renderer>().enabled 							= true;
-		((TextMesh)Extensions.FindInChildren(transform, "Description").GetComponent<TextMesh>()).text 						= GameConfig.GetInstance().arenaLevels[arenaLevel].description;
+		Extensions.FindInChildren(transform, "Description").GetComponent<TextMesh>().text 						= GameConfig.GetInstance().arenaLevels[arenaLevel].description;
 	}
 	public void DisableBackgroundImages(){
 		Extensions.FindInChildren(transform, "Description").gameObject.renderer.enabled	= false;

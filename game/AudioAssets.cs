@@ -477,8 +477,7 @@ public class AudioAssets
 			string[] currentSelectedArenaCharacters = PlayerProgress.GetInstance().currentSelectedArenaCharacters.ToArray();
 			for (int i = 0; i < currentSelectedArenaCharacters.Length; i++)
 			{
-				string character = currentSelectedArenaCharacters[i];
-				this.LoadCharacterAudio(character);
+				this.LoadCharacterAudio(currentSelectedArenaCharacters[i]);
 			}
 		}
 	}

@@ -146,7 +146,7 @@ public class CampaignLevel : MonoBehaviour
         for (int i = 0; i < 3; i++)
         {
             string s = "ChallengesStarBlack" + i;
-            blackStars.Add(transform.transform.FindInChildren(s).gameObject);
+            blackStars.Add(transform.FindInChildren(s).gameObject);
         }
     }
 

@@ -47,7 +47,7 @@ public class CastleBossControl : BasicBossControl
 		specialCooldown -= PlayerProgress.GetInstance().currentLevelDifficulty;
 		shockCooldownRemaining = shockCooldown;
 		
-		SphereCollider damageCollider = (SphereCollider)transform.FindChild("PhysicsBody/TouchCollider").GetComponent<SphereCollider>();
+		SphereCollider damageCollider = transform.FindChild("PhysicsBody/TouchCollider").GetComponent<SphereCollider>();
 		damageCollider.radius = 5;
 		
 		// Looks up the bone by name across the whole scene, not under this boss, so it takes the
@@ -64,7 +64,7 @@ public class CastleBossControl : BasicBossControl
 		}
 		deathModel.name = "DeathModelPrefab";
 		deathModel.transform.parent = physicsBody.transform;
-		deathModelRenderer = (SkinnedMeshRenderer)deathModel.transform.FindChild("skin_DaimyoDeathRig").gameObject.GetComponent<SkinnedMeshRenderer>();
+		deathModelRenderer = deathModel.transform.FindChild("skin_DaimyoDeathRig").gameObject.GetComponent<SkinnedMeshRenderer>();
 		deathModelRenderer.enabled = false;
 	}
 	

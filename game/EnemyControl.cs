@@ -95,7 +95,7 @@ public class EnemyControl : CharacterControl
         {
 			// Only CASTLE enemies get hitEffects, and TakeDamage plays it only for CASTLE keys, so
 			// other types never touch the unset field.
-			hitEffects 		= (ParticleSystem)enemyModelPrefab.transform.FindChild("Spark").GetComponent<ParticleSystem>();
+			hitEffects 		= enemyModelPrefab.transform.FindChild("Spark").GetComponent<ParticleSystem>();
 		}
 	}
 

@@ -531,8 +531,7 @@ public class GameConfig {
     /// indexing throws. Example: CAMPAIGN_LEVEL_FOREST becomes ARENA_LEVEL_FOREST.
     /// </summary>
     public string GetCurrentArenaLevel(string currentLevelName) {
-        string arenaLevel = ARENA_LEVEL_TAG + currentLevelName.Split('_')[2];
-        return arenaLevel;
+        return ARENA_LEVEL_TAG + currentLevelName.Split('_')[2];
     }
 
     /// <summary>
@@ -567,7 +566,7 @@ public class GameConfig {
                 output += levelEnemyPools[level][enemyType];
             }
         }
-        return output; ;
+        return output;
     }
     /// <summary>
     /// Counts the non-boss enemies of one sub-level. Only keys containing ENEMY_TYPE_ are summed,

@@ -46,10 +46,10 @@ public class GardenBossControl : BasicBossControl
 		
 		spikeModel.name = "SpikeModelPrefab";
         spikeModel.transform.parent = physicsBody.transform;
-        spikeRenderer = (SkinnedMeshRenderer)spikeModel.transform.FindChild("GardenBossSpikeJoint1").gameObject.GetComponent<SkinnedMeshRenderer>();
+        spikeRenderer = spikeModel.transform.FindChild("GardenBossSpikeJoint1").gameObject.GetComponent<SkinnedMeshRenderer>();
         spikeRenderer.enabled = false;
-        spikeDust= (ParticleSystem)spikeModel.transform.FindChild("SmokePuffs").gameObject.GetComponent<ParticleSystem>();
-        spikeRubble = (ParticleSystem)spikeModel.transform.FindChild("GroundRockHit").gameObject.GetComponent<ParticleSystem>();
+        spikeDust= spikeModel.transform.FindChild("SmokePuffs").gameObject.GetComponent<ParticleSystem>();
+        spikeRubble = spikeModel.transform.FindChild("GroundRockHit").gameObject.GetComponent<ParticleSystem>();
 		
 		// Difficulty 0..2 gives spike delays of 0.5, 0.25 and 0 seconds; higher difficulty makes
 		// it negative, which WaitForSeconds treats as no wait.

@@ -166,8 +166,8 @@ public class ReadyUp : MonoBehaviour
         characterConnect = GameObject.Find("InventoryContent/ReadyUpConnect");
         
         // Shadow Power - text will stay the same - but content must change
-        shadowPowerJar = GameObject.Find(("Main Camera/PlayerInformation/PlayerMoney/ShadowPowerJar"));
-        shadowPowerTextCollider = GameObject.Find(("Main Camera/ShadowPowerText"));
+        shadowPowerJar = GameObject.Find("Main Camera/PlayerInformation/PlayerMoney/ShadowPowerJar");
+        shadowPowerTextCollider = GameObject.Find("Main Camera/ShadowPowerText");
         shadowPowerTutorialText = GameObject.Find("Main Camera/Planes/ConfirmShadowPowerCampaignPlane/ContentPlaneText");
         continueButton = GameObject.Find("Main Camera/Planes/ConfirmShadowPowerCampaignPlane/ContinueButton");
         continueShadowPowerText = GameObject.Find("Main Camera/Planes/ConfirmShadowPowerCampaignPlane/ContinueText").GetComponent<TextMesh>();

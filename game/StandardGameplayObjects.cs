@@ -514,8 +514,7 @@ public class StandardGameplayObjects : MonoBehaviour {
 	}
 	
 	public static T[] FindObjectsOfType<T>() {
-		 T[] objects = FindObjectsOfType(typeof (T)) as T[];
-		return objects;
+		return FindObjectsOfType(typeof (T)) as T[];
 	}
 	
 	public static int GetEnemyTypeInt(string inputType) {

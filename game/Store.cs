@@ -521,7 +521,7 @@ public class Store : MonoBehaviour {
 		public void ActivateCollider(StoreCategories category, bool isActivate){
 				switch (category){
 				case StoreCategories.FoodItem:
-						Collider[] colliders = foodItemButtons.GetComponentsInChildren<Collider>();;
+						Collider[] colliders = foodItemButtons.GetComponentsInChildren<Collider>();
 						foreach( Collider col in colliders ) {
 						col.enabled = isActivate;
 			}
@@ -533,7 +533,7 @@ public class Store : MonoBehaviour {
 			}
 						break;
 				case StoreCategories.PurchaseItem:
-						colliders = purchaseItemButtons.GetComponentsInChildren<Collider>();;
+						colliders = purchaseItemButtons.GetComponentsInChildren<Collider>();
 						foreach( Collider col in colliders ) {
 						col.enabled = isActivate;
 			}

@@ -64,7 +64,7 @@ public class TutorialShurikenThrow : MonoBehaviour
 		heightOffset = new Vector3(0.0f, 2.0f, 0.0f);
 		scaleVector = new Vector3(shuriScale, shuriScale, shuriScale);
 		rotationVelocity = new Vector3(0.0f, 1800.0f, 0.0f);
-		playerBody = GameObject.Find("Player/PhysicsBody").transform; ;
+		playerBody = GameObject.Find("Player/PhysicsBody").transform;
 	}
 
 	private void FixedUpdate ()
