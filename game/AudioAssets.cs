@@ -18,9 +18,7 @@ public class AudioAssets
 	private static readonly string PATH = "Audio/Effects/";
 
 	/// <summary>
-	/// Each value is both the dictionary key and the asset name under PATH. The character, geisha
-	/// and splat loaders key by string literals equal to these values. A value changed here must
-	/// change there too, or GetClip with the constant misses.
+	/// Each value is both the dictionary key and the asset name under PATH.
 	/// </summary>
 	public static readonly string AKIATTACK1 = "AKIATTACK1";
 
@@ -496,131 +494,131 @@ public class AudioAssets
 		switch (character)
 		{
 			case "MAIN_CHARACTER_RYU":
-				this.clips["RYUATTACK1"] = this.LoadClipByPlatform(AudioAssets.RYUATTACK1);
-				this.clips["RYUATTACK2"] = this.LoadClipByPlatform(AudioAssets.RYUATTACK2);
-				this.clips["RYUATTACK3"] = this.LoadClipByPlatform(AudioAssets.RYUATTACK3);
-				this.clips["RYUATTACK4"] = this.LoadClipByPlatform(AudioAssets.RYUATTACK4);
-				this.clips["RYUATTACK5"] = this.LoadClipByPlatform(AudioAssets.RYUATTACK5);
-				this.clips["RYUOUCH"] = this.LoadClipByPlatform(AudioAssets.RYUOUCH);
-				this.clips["RYUOUCH2"] = this.LoadClipByPlatform(AudioAssets.RYUOUCH2);
-				this.clips["RYUSHURIKEN"] = this.LoadClipByPlatform(AudioAssets.RYUSHURIKEN);
-				this.clips["RYUSPECIALATTCK"] = this.LoadClipByPlatform(AudioAssets.RYUSPECIALATTCK);
-				this.clips["RYU_JIN_KAGE_FLURRY_ATTACK_MED"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED);
-				this.clips["RYU_JIN_KAGE_HOOSH_1"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_HOOSH_1);
-				this.clips["RYU_JIN_KAGE_SPIN_ATTACK_5_MED"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED);
-				this.clips["RYU_JIN_KAGE_WHOOSH_2"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_2);
-				this.clips["RYU_JIN_KAGE_WHOOSH_3"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_3);
-				this.clips["RYU_DEATH"] = this.LoadClipByPlatform(AudioAssets.RYU_DEATH);
+				this.clips[AudioAssets.RYUATTACK1] = this.LoadClipByPlatform(AudioAssets.RYUATTACK1);
+				this.clips[AudioAssets.RYUATTACK2] = this.LoadClipByPlatform(AudioAssets.RYUATTACK2);
+				this.clips[AudioAssets.RYUATTACK3] = this.LoadClipByPlatform(AudioAssets.RYUATTACK3);
+				this.clips[AudioAssets.RYUATTACK4] = this.LoadClipByPlatform(AudioAssets.RYUATTACK4);
+				this.clips[AudioAssets.RYUATTACK5] = this.LoadClipByPlatform(AudioAssets.RYUATTACK5);
+				this.clips[AudioAssets.RYUOUCH] = this.LoadClipByPlatform(AudioAssets.RYUOUCH);
+				this.clips[AudioAssets.RYUOUCH2] = this.LoadClipByPlatform(AudioAssets.RYUOUCH2);
+				this.clips[AudioAssets.RYUSHURIKEN] = this.LoadClipByPlatform(AudioAssets.RYUSHURIKEN);
+				this.clips[AudioAssets.RYUSPECIALATTCK] = this.LoadClipByPlatform(AudioAssets.RYUSPECIALATTCK);
+				this.clips[AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED);
+				this.clips[AudioAssets.RYU_JIN_KAGE_HOOSH_1] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_HOOSH_1);
+				this.clips[AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED);
+				this.clips[AudioAssets.RYU_JIN_KAGE_WHOOSH_2] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_2);
+				this.clips[AudioAssets.RYU_JIN_KAGE_WHOOSH_3] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_3);
+				this.clips[AudioAssets.RYU_DEATH] = this.LoadClipByPlatform(AudioAssets.RYU_DEATH);
 				break;
 			case "MAIN_CHARACTER_AKI":
-				this.clips["AKIATTACK1"] = this.LoadClipByPlatform(AudioAssets.AKIATTACK1);
-				this.clips["AKIATTACK2"] = this.LoadClipByPlatform(AudioAssets.AKIATTACK2);
-				this.clips["AKIATTACK3"] = this.LoadClipByPlatform(AudioAssets.AKIATTACK3);
-				this.clips["AKIATTACK4"] = this.LoadClipByPlatform(AudioAssets.AKIATTACK4);
-				this.clips["AKIATTACK5"] = this.LoadClipByPlatform(AudioAssets.AKIATTACK5);
-				this.clips["AKIOUCH"] = this.LoadClipByPlatform(AudioAssets.AKIOUCH);
-				this.clips["AKIOUCH2"] = this.LoadClipByPlatform(AudioAssets.AKIOUCH2);
-				this.clips["AKISHURIKEN"] = this.LoadClipByPlatform(AudioAssets.AKISHURIKEN);
-				this.clips["AKISPECIALATTACK"] = this.LoadClipByPlatform(AudioAssets.AKISPECIALATTACK);
-				this.clips["AKIWHOOSH3"] = this.LoadClipByPlatform(AudioAssets.AKIWHOOSH3);
-				this.clips["AKIWHOOSH1"] = this.LoadClipByPlatform(AudioAssets.AKIWHOOSH1);
-				this.clips["AKIWHOOSH2"] = this.LoadClipByPlatform(AudioAssets.AKIWHOOSH2);
-				this.clips["AKIFLURRY_ATTACK_LO"] = this.LoadClipByPlatform(AudioAssets.AKIFLURRY_ATTACK_LO);
-				this.clips["AKISPIN_ATTACK_5_LOW"] = this.LoadClipByPlatform(AudioAssets.AKISPIN_ATTACK_5_LOW);
-				this.clips["AKI_DEATH"] = this.LoadClipByPlatform(AudioAssets.AKI_DEATH);
+				this.clips[AudioAssets.AKIATTACK1] = this.LoadClipByPlatform(AudioAssets.AKIATTACK1);
+				this.clips[AudioAssets.AKIATTACK2] = this.LoadClipByPlatform(AudioAssets.AKIATTACK2);
+				this.clips[AudioAssets.AKIATTACK3] = this.LoadClipByPlatform(AudioAssets.AKIATTACK3);
+				this.clips[AudioAssets.AKIATTACK4] = this.LoadClipByPlatform(AudioAssets.AKIATTACK4);
+				this.clips[AudioAssets.AKIATTACK5] = this.LoadClipByPlatform(AudioAssets.AKIATTACK5);
+				this.clips[AudioAssets.AKIOUCH] = this.LoadClipByPlatform(AudioAssets.AKIOUCH);
+				this.clips[AudioAssets.AKIOUCH2] = this.LoadClipByPlatform(AudioAssets.AKIOUCH2);
+				this.clips[AudioAssets.AKISHURIKEN] = this.LoadClipByPlatform(AudioAssets.AKISHURIKEN);
+				this.clips[AudioAssets.AKISPECIALATTACK] = this.LoadClipByPlatform(AudioAssets.AKISPECIALATTACK);
+				this.clips[AudioAssets.AKIWHOOSH3] = this.LoadClipByPlatform(AudioAssets.AKIWHOOSH3);
+				this.clips[AudioAssets.AKIWHOOSH1] = this.LoadClipByPlatform(AudioAssets.AKIWHOOSH1);
+				this.clips[AudioAssets.AKIWHOOSH2] = this.LoadClipByPlatform(AudioAssets.AKIWHOOSH2);
+				this.clips[AudioAssets.AKIFLURRY_ATTACK_LO] = this.LoadClipByPlatform(AudioAssets.AKIFLURRY_ATTACK_LO);
+				this.clips[AudioAssets.AKISPIN_ATTACK_5_LOW] = this.LoadClipByPlatform(AudioAssets.AKISPIN_ATTACK_5_LOW);
+				this.clips[AudioAssets.AKI_DEATH] = this.LoadClipByPlatform(AudioAssets.AKI_DEATH);
 				break;
 			case "MAIN_CHARACTER_MAE":
-				this.clips["MAEATTACK1"] = this.LoadClipByPlatform(AudioAssets.MAEATTACK1);
-				this.clips["MAEATTACK2"] = this.LoadClipByPlatform(AudioAssets.MAEATTACK2);
-				this.clips["MAEATTACK3"] = this.LoadClipByPlatform(AudioAssets.MAEATTACK3);
-				this.clips["MAEATTACK4"] = this.LoadClipByPlatform(AudioAssets.MAEATTACK4);
-				this.clips["MAEATTACK5"] = this.LoadClipByPlatform(AudioAssets.MAEATTACK5);
-				this.clips["MAEOUCH"] = this.LoadClipByPlatform(AudioAssets.MAEOUCH);
-				this.clips["MAEOUCH2"] = this.LoadClipByPlatform(AudioAssets.MAEOUCH2);
-				this.clips["MAESHURIKEN"] = this.LoadClipByPlatform(AudioAssets.MAESHURIKEN);
-				this.clips["MAESPECIALATTACK"] = this.LoadClipByPlatform(AudioAssets.MAESPECIALATTACK);
-				this.clips["MAE_WOOSH3"] = this.LoadClipByPlatform(AudioAssets.MAE_WOOSH3);
-				this.clips["MAE_WOOSH1"] = this.LoadClipByPlatform(AudioAssets.MAE_WOOSH1);
-				this.clips["MAE_WOOSH2"] = this.LoadClipByPlatform(AudioAssets.MAE_WOOSH2);
-				this.clips["MAEFLURRY_ATTACK_HI"] = this.LoadClipByPlatform(AudioAssets.MAEFLURRY_ATTACK_HI);
-				this.clips["MAESPIN_ATTACK_5_HI"] = this.LoadClipByPlatform(AudioAssets.MAESPIN_ATTACK_5_HI);
-				this.clips["MAE_DEATH"] = this.LoadClipByPlatform(AudioAssets.MAE_DEATH);
+				this.clips[AudioAssets.MAEATTACK1] = this.LoadClipByPlatform(AudioAssets.MAEATTACK1);
+				this.clips[AudioAssets.MAEATTACK2] = this.LoadClipByPlatform(AudioAssets.MAEATTACK2);
+				this.clips[AudioAssets.MAEATTACK3] = this.LoadClipByPlatform(AudioAssets.MAEATTACK3);
+				this.clips[AudioAssets.MAEATTACK4] = this.LoadClipByPlatform(AudioAssets.MAEATTACK4);
+				this.clips[AudioAssets.MAEATTACK5] = this.LoadClipByPlatform(AudioAssets.MAEATTACK5);
+				this.clips[AudioAssets.MAEOUCH] = this.LoadClipByPlatform(AudioAssets.MAEOUCH);
+				this.clips[AudioAssets.MAEOUCH2] = this.LoadClipByPlatform(AudioAssets.MAEOUCH2);
+				this.clips[AudioAssets.MAESHURIKEN] = this.LoadClipByPlatform(AudioAssets.MAESHURIKEN);
+				this.clips[AudioAssets.MAESPECIALATTACK] = this.LoadClipByPlatform(AudioAssets.MAESPECIALATTACK);
+				this.clips[AudioAssets.MAE_WOOSH3] = this.LoadClipByPlatform(AudioAssets.MAE_WOOSH3);
+				this.clips[AudioAssets.MAE_WOOSH1] = this.LoadClipByPlatform(AudioAssets.MAE_WOOSH1);
+				this.clips[AudioAssets.MAE_WOOSH2] = this.LoadClipByPlatform(AudioAssets.MAE_WOOSH2);
+				this.clips[AudioAssets.MAEFLURRY_ATTACK_HI] = this.LoadClipByPlatform(AudioAssets.MAEFLURRY_ATTACK_HI);
+				this.clips[AudioAssets.MAESPIN_ATTACK_5_HI] = this.LoadClipByPlatform(AudioAssets.MAESPIN_ATTACK_5_HI);
+				this.clips[AudioAssets.MAE_DEATH] = this.LoadClipByPlatform(AudioAssets.MAE_DEATH);
 				break;
 			case "MAIN_CHARACTER_JIN":
-				this.clips["JINATTACK1"] = this.LoadClipByPlatform(AudioAssets.JINATTACK1);
-				this.clips["JINATTACK2"] = this.LoadClipByPlatform(AudioAssets.JINATTACK2);
-				this.clips["JINATTACK3"] = this.LoadClipByPlatform(AudioAssets.JINATTACK3);
-				this.clips["JINATTACK4"] = this.LoadClipByPlatform(AudioAssets.JINATTACK4);
-				this.clips["JINATTACK5"] = this.LoadClipByPlatform(AudioAssets.JINATTACK5);
-				this.clips["JINOUCH"] = this.LoadClipByPlatform(AudioAssets.JINOUCH);
-				this.clips["JINOUCH2"] = this.LoadClipByPlatform(AudioAssets.JINOUCH2);
-				this.clips["JINSHURIKEN"] = this.LoadClipByPlatform(AudioAssets.JINSHURIKEN);
-				this.clips["JINSPECIALATTACK"] = this.LoadClipByPlatform(AudioAssets.JINSPECIALATTACK);
-				this.clips["JINNUNCHUCK"] = this.LoadClipByPlatform(AudioAssets.JINNUNCHUCK);
-				this.clips["RYU_JIN_KAGE_FLURRY_ATTACK_MED"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED);
-				this.clips["RYU_JIN_KAGE_HOOSH_1"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_HOOSH_1);
-				this.clips["RYU_JIN_KAGE_SPIN_ATTACK_5_MED"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED);
-				this.clips["RYU_JIN_KAGE_WHOOSH_2"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_2);
-				this.clips["RYU_JIN_KAGE_WHOOSH_3"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_3);
-				this.clips["JIN_DEATH"] = this.LoadClipByPlatform(AudioAssets.JIN_DEATH);
+				this.clips[AudioAssets.JINATTACK1] = this.LoadClipByPlatform(AudioAssets.JINATTACK1);
+				this.clips[AudioAssets.JINATTACK2] = this.LoadClipByPlatform(AudioAssets.JINATTACK2);
+				this.clips[AudioAssets.JINATTACK3] = this.LoadClipByPlatform(AudioAssets.JINATTACK3);
+				this.clips[AudioAssets.JINATTACK4] = this.LoadClipByPlatform(AudioAssets.JINATTACK4);
+				this.clips[AudioAssets.JINATTACK5] = this.LoadClipByPlatform(AudioAssets.JINATTACK5);
+				this.clips[AudioAssets.JINOUCH] = this.LoadClipByPlatform(AudioAssets.JINOUCH);
+				this.clips[AudioAssets.JINOUCH2] = this.LoadClipByPlatform(AudioAssets.JINOUCH2);
+				this.clips[AudioAssets.JINSHURIKEN] = this.LoadClipByPlatform(AudioAssets.JINSHURIKEN);
+				this.clips[AudioAssets.JINSPECIALATTACK] = this.LoadClipByPlatform(AudioAssets.JINSPECIALATTACK);
+				this.clips[AudioAssets.JINNUNCHUCK] = this.LoadClipByPlatform(AudioAssets.JINNUNCHUCK);
+				this.clips[AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED);
+				this.clips[AudioAssets.RYU_JIN_KAGE_HOOSH_1] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_HOOSH_1);
+				this.clips[AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED);
+				this.clips[AudioAssets.RYU_JIN_KAGE_WHOOSH_2] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_2);
+				this.clips[AudioAssets.RYU_JIN_KAGE_WHOOSH_3] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_3);
+				this.clips[AudioAssets.JIN_DEATH] = this.LoadClipByPlatform(AudioAssets.JIN_DEATH);
 				break;
 			case "MAIN_CHARACTER_KAGE":
-				this.clips["KAGEATACK1"] = this.LoadClipByPlatform(AudioAssets.KAGEATACK1);
-				this.clips["KAGEATACK2"] = this.LoadClipByPlatform(AudioAssets.KAGEATACK2);
-				this.clips["KAGEATACK3"] = this.LoadClipByPlatform(AudioAssets.KAGEATACK3);
-				this.clips["KAGEATACK4"] = this.LoadClipByPlatform(AudioAssets.KAGEATACK4);
-				this.clips["KAGEATACK5"] = this.LoadClipByPlatform(AudioAssets.KAGEATACK5);
-				this.clips["KAGEOUCH"] = this.LoadClipByPlatform(AudioAssets.KAGEOUCH);
-				this.clips["KAGEOUCH2"] = this.LoadClipByPlatform(AudioAssets.KAGEOUCH2);
-				this.clips["KAGESHURIKEN"] = this.LoadClipByPlatform(AudioAssets.KAGESHURIKEN);
-				this.clips["KAGESPECIALATTACK"] = this.LoadClipByPlatform(AudioAssets.KAGESPECIALATTACK);
-				this.clips["RYU_JIN_KAGE_FLURRY_ATTACK_MED"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED);
-				this.clips["RYU_JIN_KAGE_HOOSH_1"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_HOOSH_1);
-				this.clips["RYU_JIN_KAGE_SPIN_ATTACK_5_MED"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED);
-				this.clips["RYU_JIN_KAGE_WHOOSH_2"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_2);
-				this.clips["RYU_JIN_KAGE_WHOOSH_3"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_3);
-				this.clips["KAGE_DEATH"] = this.LoadClipByPlatform(AudioAssets.KAGE_DEATH);
+				this.clips[AudioAssets.KAGEATACK1] = this.LoadClipByPlatform(AudioAssets.KAGEATACK1);
+				this.clips[AudioAssets.KAGEATACK2] = this.LoadClipByPlatform(AudioAssets.KAGEATACK2);
+				this.clips[AudioAssets.KAGEATACK3] = this.LoadClipByPlatform(AudioAssets.KAGEATACK3);
+				this.clips[AudioAssets.KAGEATACK4] = this.LoadClipByPlatform(AudioAssets.KAGEATACK4);
+				this.clips[AudioAssets.KAGEATACK5] = this.LoadClipByPlatform(AudioAssets.KAGEATACK5);
+				this.clips[AudioAssets.KAGEOUCH] = this.LoadClipByPlatform(AudioAssets.KAGEOUCH);
+				this.clips[AudioAssets.KAGEOUCH2] = this.LoadClipByPlatform(AudioAssets.KAGEOUCH2);
+				this.clips[AudioAssets.KAGESHURIKEN] = this.LoadClipByPlatform(AudioAssets.KAGESHURIKEN);
+				this.clips[AudioAssets.KAGESPECIALATTACK] = this.LoadClipByPlatform(AudioAssets.KAGESPECIALATTACK);
+				this.clips[AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED);
+				this.clips[AudioAssets.RYU_JIN_KAGE_HOOSH_1] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_HOOSH_1);
+				this.clips[AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED);
+				this.clips[AudioAssets.RYU_JIN_KAGE_WHOOSH_2] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_2);
+				this.clips[AudioAssets.RYU_JIN_KAGE_WHOOSH_3] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_3);
+				this.clips[AudioAssets.KAGE_DEATH] = this.LoadClipByPlatform(AudioAssets.KAGE_DEATH);
 				break;
 			case "MAIN_CHARACTER_SATO":
-				this.clips["SATOATTACK1"] = this.LoadClipByPlatform(AudioAssets.SATOATTACK1);
-				this.clips["SATOATTACK2"] = this.LoadClipByPlatform(AudioAssets.SATOATTACK2);
-				this.clips["SATOATTACK3"] = this.LoadClipByPlatform(AudioAssets.SATOATTACK3);
-				this.clips["SATOATTACK4"] = this.LoadClipByPlatform(AudioAssets.SATOATTACK4);
-				this.clips["SATOATTACK5"] = this.LoadClipByPlatform(AudioAssets.SATOATTACK5);
-				this.clips["SATOFLINCH1"] = this.LoadClipByPlatform(AudioAssets.SATOFLINCH1);
-				this.clips["SATOFLINCH2"] = this.LoadClipByPlatform(AudioAssets.SATOFLINCH2);
-				this.clips["SATOSHURIKEN"] = this.LoadClipByPlatform(AudioAssets.SATOSHURIKEN);
-				this.clips["SATOSPECIALATTACK"] = this.LoadClipByPlatform(AudioAssets.SATOSPECIALATTACK);
-				this.clips["RYU_JIN_KAGE_FLURRY_ATTACK_MED"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED);
-				this.clips["RYU_JIN_KAGE_HOOSH_1"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_HOOSH_1);
-				this.clips["RYU_JIN_KAGE_SPIN_ATTACK_5_MED"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED);
-				this.clips["RYU_JIN_KAGE_WHOOSH_2"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_2);
-				this.clips["RYU_JIN_KAGE_WHOOSH_3"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_3);
-				this.clips["SATO_DEATH"] = this.LoadClipByPlatform(AudioAssets.SATO_DEATH);
+				this.clips[AudioAssets.SATOATTACK1] = this.LoadClipByPlatform(AudioAssets.SATOATTACK1);
+				this.clips[AudioAssets.SATOATTACK2] = this.LoadClipByPlatform(AudioAssets.SATOATTACK2);
+				this.clips[AudioAssets.SATOATTACK3] = this.LoadClipByPlatform(AudioAssets.SATOATTACK3);
+				this.clips[AudioAssets.SATOATTACK4] = this.LoadClipByPlatform(AudioAssets.SATOATTACK4);
+				this.clips[AudioAssets.SATOATTACK5] = this.LoadClipByPlatform(AudioAssets.SATOATTACK5);
+				this.clips[AudioAssets.SATOFLINCH1] = this.LoadClipByPlatform(AudioAssets.SATOFLINCH1);
+				this.clips[AudioAssets.SATOFLINCH2] = this.LoadClipByPlatform(AudioAssets.SATOFLINCH2);
+				this.clips[AudioAssets.SATOSHURIKEN] = this.LoadClipByPlatform(AudioAssets.SATOSHURIKEN);
+				this.clips[AudioAssets.SATOSPECIALATTACK] = this.LoadClipByPlatform(AudioAssets.SATOSPECIALATTACK);
+				this.clips[AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED);
+				this.clips[AudioAssets.RYU_JIN_KAGE_HOOSH_1] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_HOOSH_1);
+				this.clips[AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED);
+				this.clips[AudioAssets.RYU_JIN_KAGE_WHOOSH_2] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_2);
+				this.clips[AudioAssets.RYU_JIN_KAGE_WHOOSH_3] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_3);
+				this.clips[AudioAssets.SATO_DEATH] = this.LoadClipByPlatform(AudioAssets.SATO_DEATH);
 				break;
 			case "MAIN_CHARACTER_KEIKO":
-				this.clips["KEIKOATTACK1"] = this.LoadClipByPlatform(AudioAssets.KEIKOATTACK1);
-				this.clips["KEIKOATTACK2"] = this.LoadClipByPlatform(AudioAssets.KEIKOATTACK2);
-				this.clips["KEIKOATTACK3"] = this.LoadClipByPlatform(AudioAssets.KEIKOATTACK3);
-				this.clips["KEIKOATTACK4"] = this.LoadClipByPlatform(AudioAssets.KEIKOATTACK4);
-				this.clips["KEIKOATTACK5"] = this.LoadClipByPlatform(AudioAssets.KEIKOATTACK5);
-				this.clips["KEIKOFLINCH1"] = this.LoadClipByPlatform(AudioAssets.KEIKOFLINCH1);
-				this.clips["KEIKOFLINCH2"] = this.LoadClipByPlatform(AudioAssets.KEIKOFLINCH2);
-				this.clips["KEIKOSHURIKEN"] = this.LoadClipByPlatform(AudioAssets.KEIKOSHURIKEN);
-				this.clips["KEIKOSPECIALATTACK"] = this.LoadClipByPlatform(AudioAssets.KEIKOSPECIALATTACK);
-				this.clips["KEIKO_DEATH"] = this.LoadClipByPlatform(AudioAssets.KEIKO_DEATH);
-				this.clips["RYU_JIN_KAGE_FLURRY_ATTACK_MED"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED);
-				this.clips["RYU_JIN_KAGE_HOOSH_1"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_HOOSH_1);
-				this.clips["RYU_JIN_KAGE_SPIN_ATTACK_5_MED"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED);
-				this.clips["RYU_JIN_KAGE_WHOOSH_2"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_2);
-				this.clips["RYU_JIN_KAGE_WHOOSH_3"] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_3);
+				this.clips[AudioAssets.KEIKOATTACK1] = this.LoadClipByPlatform(AudioAssets.KEIKOATTACK1);
+				this.clips[AudioAssets.KEIKOATTACK2] = this.LoadClipByPlatform(AudioAssets.KEIKOATTACK2);
+				this.clips[AudioAssets.KEIKOATTACK3] = this.LoadClipByPlatform(AudioAssets.KEIKOATTACK3);
+				this.clips[AudioAssets.KEIKOATTACK4] = this.LoadClipByPlatform(AudioAssets.KEIKOATTACK4);
+				this.clips[AudioAssets.KEIKOATTACK5] = this.LoadClipByPlatform(AudioAssets.KEIKOATTACK5);
+				this.clips[AudioAssets.KEIKOFLINCH1] = this.LoadClipByPlatform(AudioAssets.KEIKOFLINCH1);
+				this.clips[AudioAssets.KEIKOFLINCH2] = this.LoadClipByPlatform(AudioAssets.KEIKOFLINCH2);
+				this.clips[AudioAssets.KEIKOSHURIKEN] = this.LoadClipByPlatform(AudioAssets.KEIKOSHURIKEN);
+				this.clips[AudioAssets.KEIKOSPECIALATTACK] = this.LoadClipByPlatform(AudioAssets.KEIKOSPECIALATTACK);
+				this.clips[AudioAssets.KEIKO_DEATH] = this.LoadClipByPlatform(AudioAssets.KEIKO_DEATH);
+				this.clips[AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_FLURRY_ATTACK_MED);
+				this.clips[AudioAssets.RYU_JIN_KAGE_HOOSH_1] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_HOOSH_1);
+				this.clips[AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_SPIN_ATTACK_5_MED);
+				this.clips[AudioAssets.RYU_JIN_KAGE_WHOOSH_2] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_2);
+				this.clips[AudioAssets.RYU_JIN_KAGE_WHOOSH_3] = this.LoadClipByPlatform(AudioAssets.RYU_JIN_KAGE_WHOOSH_3);
 				break;
 		}
 		// This runs once per character call. With a main and two arena characters these three load
 		// three times, and the indexer leaves one entry each.
-		this.clips["SPECIAL_ATTACK"] = this.LoadClipByPlatform(AudioAssets.SPECIAL_ATTACK);
-		this.clips["WEAPON_SHURIKEN"] = this.LoadClipByPlatform(AudioAssets.WEAPON_SHURIKEN);
-		this.clips["BLAST"] = this.LoadClipByPlatform(AudioAssets.BLAST);
+		this.clips[AudioAssets.SPECIAL_ATTACK] = this.LoadClipByPlatform(AudioAssets.SPECIAL_ATTACK);
+		this.clips[AudioAssets.WEAPON_SHURIKEN] = this.LoadClipByPlatform(AudioAssets.WEAPON_SHURIKEN);
+		this.clips[AudioAssets.BLAST] = this.LoadClipByPlatform(AudioAssets.BLAST);
 	}
 
 	/// <summary>
@@ -629,12 +627,12 @@ public class AudioAssets
 	/// </summary>
 	private void LoadGeishaAudio()
 	{
-		this.clips["GEISHA_ATTACK_0"] = this.LoadClipByPlatform(AudioAssets.GEISHA_ATTACK_0);
-		this.clips["GEISHA_ATTACK_1"] = this.LoadClipByPlatform(AudioAssets.GEISHA_ATTACK_1);
-		this.clips["GEISHA_ATTACK_2"] = this.LoadClipByPlatform(AudioAssets.GEISHA_ATTACK_2);
-		this.clips["GEISHA_DECOY_MOVE"] = this.LoadClipByPlatform(AudioAssets.GEISHA_DECOY_MOVE);
-		this.clips["GEISHA_SHADOW_MOVE"] = this.LoadClipByPlatform(AudioAssets.GEISHA_SHADOW_MOVE);
-		this.clips["GEISHA_SUMMON"] = this.LoadClipByPlatform(AudioAssets.GEISHA_SUMMON);
+		this.clips[AudioAssets.GEISHA_ATTACK_0] = this.LoadClipByPlatform(AudioAssets.GEISHA_ATTACK_0);
+		this.clips[AudioAssets.GEISHA_ATTACK_1] = this.LoadClipByPlatform(AudioAssets.GEISHA_ATTACK_1);
+		this.clips[AudioAssets.GEISHA_ATTACK_2] = this.LoadClipByPlatform(AudioAssets.GEISHA_ATTACK_2);
+		this.clips[AudioAssets.GEISHA_DECOY_MOVE] = this.LoadClipByPlatform(AudioAssets.GEISHA_DECOY_MOVE);
+		this.clips[AudioAssets.GEISHA_SHADOW_MOVE] = this.LoadClipByPlatform(AudioAssets.GEISHA_SHADOW_MOVE);
+		this.clips[AudioAssets.GEISHA_SUMMON] = this.LoadClipByPlatform(AudioAssets.GEISHA_SUMMON);
 	}
 
 	private void LoadZombieAudio()
@@ -660,9 +658,9 @@ public class AudioAssets
 		this.clips.Add(AudioAssets.ZOMBIEFASTDASH1, this.LoadClipByPlatform(AudioAssets.ZOMBIEFASTDASH1));
 		// The splat clips use the indexer instead. With keys unique to this method, both forms end
 		// with one entry per name.
-		this.clips["SPLAT0"] = this.LoadClipByPlatform(AudioAssets.SPLAT0);
-		this.clips["SPLAT1"] = this.LoadClipByPlatform(AudioAssets.SPLAT1);
-		this.clips["SPLAT2"] = this.LoadClipByPlatform(AudioAssets.SPLAT2);
+		this.clips[AudioAssets.SPLAT0] = this.LoadClipByPlatform(AudioAssets.SPLAT0);
+		this.clips[AudioAssets.SPLAT1] = this.LoadClipByPlatform(AudioAssets.SPLAT1);
+		this.clips[AudioAssets.SPLAT2] = this.LoadClipByPlatform(AudioAssets.SPLAT2);
 	}
 
 	/// <summary>

@@ -8,7 +8,7 @@ public class Inventory : MonoBehaviour {
 	private const string CONFIRM_STASH_PLANE = "ConfirmStashPlane";
 	
 	//Per User
-	private List<GameObject> itemSlotList = new List<GameObject>(7);
+	private List<GameObject> itemSlotList = new List<GameObject>(itemNum);
 	private Dictionary<string, GameObject> itemInsideSlotList = new Dictionary<string, GameObject>();
 	
 	private GameObject selectedItemSlot;
@@ -397,7 +397,7 @@ public class Inventory : MonoBehaviour {
 		var playerProg = PlayerProgress.GetInstance();
 
 		// Only indices 0 to 5 are visited, so the two shuriken slots are never cleared here.
-		for (int i = 0; i < 6; ++i)
+		for (int i = 0; i < GameConfig.SLOTS_NUMBER; ++i)
 		{
 			string sItem = GameConfig.INVENTORY_SLOT_TAG + i.ToString();
 
@@ -417,7 +417,7 @@ public class Inventory : MonoBehaviour {
 		
 		var playerProg = PlayerProgress.GetInstance();
 
-		for (int i = 0; i < 6; ++i)
+		for (int i = 0; i < GameConfig.SLOTS_NUMBER; ++i)
 		{
 			string sItem = GameConfig.INVENTORY_SLOT_TAG + i.ToString();
 
@@ -899,7 +899,7 @@ public class Inventory : MonoBehaviour {
 
         // Compares against the six load-out slots only; the shuriken slots are never checked for
         // duplicates.
-        for (int i = 0; i < 6; ++i)
+        for (int i = 0; i < GameConfig.SLOTS_NUMBER; ++i)
 		{
 			string sItem = GameConfig.INVENTORY_SLOT_TAG + i.ToString();
 

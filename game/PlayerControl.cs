@@ -8,7 +8,7 @@ public class PlayerControl : CharacterControl
     private PlayerAttributes attributes;
     private GameObject playerModelPrefab;           // The player's model prefab
     private Queue<GameObject> teamModelPrefabs;     // The prefab queue of team models
-    private SlotControl[] slotControls = new SlotControl[6];     // The slots
+    private SlotControl[] slotControls = new SlotControl[GameConfig.SLOTS_NUMBER];     // The slots
     private Vector3 markerOffset;                   // The attack marker position offset
     private GameObject startMarker;                 // The starting ring particle effect
     private Renderer startMarkerRenderer;			// Renderer

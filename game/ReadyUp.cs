@@ -505,7 +505,7 @@ public class ReadyUp : MonoBehaviour
         PlayerProgress playerProgress = PlayerProgress.GetInstance();
         // Stash slots are assumed to be named INVENTORY_SLOT_TAG plus 0 to 5, and all six must
         // exist in itemSlots.
-        for(int f = 0; f < 6; f++) {
+        for(int f = 0; f < GameConfig.SLOTS_NUMBER; f++) {
             string slotName = GameConfig.INVENTORY_SLOT_TAG + f.ToString();
             if (playerProgress.itemSlots[slotName].isAvailable == false) {
                 playerProgress.itemSlots[slotName].isAvailable = true;
@@ -518,7 +518,7 @@ public class ReadyUp : MonoBehaviour
     private void RefundItemsInSlots() {
         print("REMOVE SLOTS BEING CALLED!! AND REFUND");
         PlayerProgress playerProgress = PlayerProgress.GetInstance();
-        for(int f = 0; f < 6; f++) {
+        for(int f = 0; f < GameConfig.SLOTS_NUMBER; f++) {
             string slotName = GameConfig.INVENTORY_SLOT_TAG + f.ToString();
             if (playerProgress.itemSlots[slotName].isAvailable == false) {
                 // The slot's itemName must be an inventory key, or the lookup throws.
@@ -1173,7 +1173,7 @@ public class ReadyUp : MonoBehaviour
     private bool CheckItemDuplicateAllowed(string itemName) {
         PlayerProgress playerProgress = PlayerProgress.GetInstance();
         GameConfig gameConfig = GameConfig.GetInstance();
-        for(int f = 0; f < 6; f++) {
+        for(int f = 0; f < GameConfig.SLOTS_NUMBER; f++) {
             string slotName = GameConfig.INVENTORY_SLOT_TAG + f.ToString();
             if (playerProgress.itemSlots[slotName].isAvailable == false) {
                 // Get slot item's name
