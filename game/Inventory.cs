@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 public class Inventory : MonoBehaviour {
 	
-	private const string CONFIRM_STASH_PLANE = "ConfirmStashPlane";
-	
 	//Per User
 	private List<GameObject> itemSlotList = new List<GameObject>(itemNum);
 	private Dictionary<string, GameObject> itemInsideSlotList = new Dictionary<string, GameObject>();

@@ -13,8 +13,6 @@ public const string NINJA_HIDEOUT_PLANE = "NinjaHideOutPlane";
 public const string STORE_PLANE = "StoreSplashPlane";
 public const string NO_PLANE = "NoPlane";
 
-private const string CONFIRM_GEISHA_PLANE = "ConfirmGeishaPlane";
-
 public GameObject mainCamera;
 public bool mapSelected;
 public bool locationSelected;
@@ -355,7 +353,6 @@ private void Update()
 					levelSelected = false;
 					locationPlaneSelected = false;
                     arenaSelected = false;
-					geishaSelected = false;
 				}
 			}
 		}

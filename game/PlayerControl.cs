@@ -110,10 +110,7 @@ public class PlayerControl : CharacterControl
         kills++;
         StandardGameplayObjects.killCounter.text = (kills - previousKillCount) + "/" + StandardGameplayObjects.nonBossCount;
 
-        // Both sides of this condition are the same test, so the headcount is reached only when
-        // the kills since the last reset equal nonBossCount.
-        if (kills - previousKillCount == StandardGameplayObjects.nonBossCount
-            || kills - previousKillCount == StandardGameplayObjects.nonBossCount)
+        if (kills - previousKillCount == StandardGameplayObjects.nonBossCount)
         {
             if (StandardGameplayObjects.playerProgress.isCampaignLevel)
             {

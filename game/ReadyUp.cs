@@ -5,7 +5,6 @@ using UnityEngine;
 
 public class ReadyUp : MonoBehaviour
 {
-    private const string CONFIRM_STASH_PLANE = "ConfirmStashPlane";
     private const int itemNum = 7;
 
     // Readyup slots
@@ -23,9 +22,6 @@ public class ReadyUp : MonoBehaviour
         public bool isAvailable = true;
     }
     public Dictionary<string, CharacterSlot> characterSlotsList = new Dictionary<string, CharacterSlot>();
-    
-    // Menu system
-    private MenuSystemRayCast menuRayCast;
     
     
     // item states
@@ -146,7 +142,6 @@ public class ReadyUp : MonoBehaviour
         readyUpInventory = FindObjectOfType(typeof(ReadyUpInventory)) as ReadyUpInventory;
         soundEffectSource = soundEffect.GetComponent<SoundEffect>();
         
-        menuRayCast = FindObjectOfType(typeof(MenuSystemRayCast)) as MenuSystemRayCast;
         hand = GameObject.Find("HandContainer");
         handRice = GameObject.Find("HandContainer/Rice");
         handModel = GameObject.Find("HandContainer/NinjaHand");
@@ -1330,9 +1325,7 @@ public class ReadyUp : MonoBehaviour
         tweenSystem.CloseButtonPressed(MenuTweenSystem.CONFIRM_SHADOWPOWER_CAMPAIGN_PLANE);
         yield return new WaitForSeconds(waitTime);
         tweenSystem.DisplayPurchaseSubMenuPlane(MenuTweenSystem.CONFIRM_CAMPAIGN_PLANE, "INSUFFICIENT FUNDS!", "YOU CANNOT AFFORD THIS ITEM. EARN\nMORE KOKU AND GOLD BY KILLING\nZOMBIES OR VISIT THE STORE TO BUY MORE\nCASH. BUY MORE NOW? ", 0f, false, true);
-        // menuRayCast and systemRayCast are both found as the first MenuSystemRayCast in the
-        // scene, so this sets the same flag the other handlers read.
-        menuRayCast.isSubPlaneSelected = true;
+        systemRayCast.isSubPlaneSelected = true;
         soundEffectSource.PlaySoundEffect(SoundEffect.MenuSoundEffects.NoCash);
     }
 }
