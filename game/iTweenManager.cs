@@ -1,7 +1,6 @@
 using System.Security.Cryptography;
 using UnityEngine;
 using JsonFx.Json;
-using P31RestKit;
 using Ionic.Zlib;
 using Ionic.Zip;
 
