@@ -31,7 +31,7 @@ public class GeishaAttributes : CharacterAttributes
         }
         else
         {
-            lifeTime = System.Single.MaxValue;
+            lifeTime = float.MaxValue;
         }
         ResetAttributes(config);
     }

@@ -117,7 +117,7 @@ public class GeishaControl : CharacterControl
         if (attributes.health <= 0)
         {
             // A companion with no timed expiry despawns once it dies.
-            if (expireTime == System.Single.MaxValue)
+            if (expireTime == float.MaxValue)
                 expireTime = Time.time;
             attributes.state = GeishaAttributes.GeishaState.Dead;
         }
@@ -305,7 +305,7 @@ public class GeishaControl : CharacterControl
             }
             else
             {
-                expireTime = System.Single.MaxValue;
+                expireTime = float.MaxValue;
             }
 
             PlayerProgress.GetInstance().AddSpecialStat(GameConfig.SPECIAL_STAT_GEISHAS_USED, 1, false);

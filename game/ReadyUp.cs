@@ -88,7 +88,7 @@ public class ReadyUp : MonoBehaviour
     // Ninjas
     private int selectedDifficulty;
     private string selectedLevelName;
-    private int debugCharacterNum;
+    private int ninjaSlotAllow;
     
     // Ninja Slot scale
     public float characterSlotOffSet;
@@ -199,10 +199,10 @@ public class ReadyUp : MonoBehaviour
                 ResetCharacterSlots();
                 UpdateCharacterPlates();
                 // SetCharacterSlotInformation disables all slots again and then enables only the
-                // first debugCharacterNum of them. debugCharacterNum comes from
+                // first ninjaSlotAllow of them. ninjaSlotAllow comes from
                 // SetLevelInformation, so that must be called before the screen becomes visible.
                 DisableCharacterSlots();
-                SetCharacterSlotInformation(debugCharacterNum, characterSlotOffSet);
+                SetCharacterSlotInformation(ninjaSlotAllow, characterSlotOffSet);
                 isUpdate = true;
                 StartCoroutine(CheckScaled(1.5f));
                 PlayerProgress.SaveInstance();
@@ -1197,13 +1197,13 @@ public class ReadyUp : MonoBehaviour
         if (isCampaign) {
             // ninjaSlotAllow sets how many ninja slots Update lays out. Only campaign levels store
             // a difficulty; arena levels keep the previous one.
-            debugCharacterNum = GameConfig.GetInstance().campaignLevels[levelName].ninjaSlotAllow;
+            ninjaSlotAllow = GameConfig.GetInstance().campaignLevels[levelName].ninjaSlotAllow;
             selectedDifficulty = difficulty;
             // Update the appropriate inventory title
             Extensions.FindInChildren(transform, "TitleLabel").gameObject.GetComponent<TextMesh>().text = GameConfig.GetInstance().campaignLevels[levelName].name;
         }
         else {
-            debugCharacterNum = GameConfig.GetInstance().arenaLevels[levelName].ninjaSlotAllow;
+            ninjaSlotAllow = GameConfig.GetInstance().arenaLevels[levelName].ninjaSlotAllow;
             
             // Update the appropriate inventory title
             Extensions.FindInChildren(transform, "TitleLabel").gameObject.GetComponent<TextMesh>().text = GameConfig.GetInstance().arenaLevels[levelName].name;
