@@ -23,7 +23,6 @@ public class ReadyUp : MonoBehaviour
     }
     public Dictionary<string, CharacterSlot> characterSlotsList = new Dictionary<string, CharacterSlot>();
     
-    
     // item states
     private GameObject selectedItemSlot = null;
     private GameObject selectedCharacterPlate = null;
